@@ -1,0 +1,80 @@
+using FairyGUI;
+using FairyGUI.Utils;
+namespace NetworkLoadingUI
+{
+	public class NetworkLoadingNode : GComponent
+	{
+		public Controller status;
+		public GGraph background;
+		public GMovieClip animation;
+		public const string URL = "ui://q0j8thlf9s0s1";
+		private float _delay = 0.500f;
+		private bool _show;
+		public bool show
+		{
+			get
+			{
+				return _show;
+			}
+			set
+			{
+				if (_show == value) return;
+			
+				if (_show)
+				{
+					Timers.inst.Remove(ShowAnimation);
+				}
+				else
+				{
+					Timers.inst.Add(_delay, 1, ShowAnimation);
+					HideAnimation();
+				}
+				_show = value;
+				visible = _show;
+			}
+		}
+		private void ShowAnimation(object param)
+		{
+			status.selectedPage = "showAnimation";
+		}
+
+		private void HideAnimation()
+		{
+			status.selectedPage = "hideAnimation";
+		}
+		public override void ConstructFromResource()
+		{
+			base.ConstructFromResource();
+			Awake();
+		}
+
+		public override void Dispose()
+		{
+			OnDestroy();
+			base.Dispose();
+		}
+
+		private void Awake()
+		{
+		}
+
+		private void OnDestroy()
+		{
+			Timers.inst.Remove(ShowAnimation);
+		}
+
+		public static NetworkLoadingNode CreateInstance()
+		{
+			return (NetworkLoadingNode)UIPackage.CreateObject("NetworkLoadingUI", "NetworkLoadingNode");
+		}
+
+		public override void ConstructFromXML(XML xml)
+		{
+			base.ConstructFromXML(xml);
+
+			status = GetControllerAt(0);
+			background = (GGraph)GetChildAt(0);
+			animation = (GMovieClip)GetChildAt(1);
+		}
+	}
+}

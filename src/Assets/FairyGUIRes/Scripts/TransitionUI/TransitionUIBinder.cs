@@ -1,0 +1,13 @@
+using FairyGUI;
+
+namespace TransitionUI
+{
+	public class TransitionUIBinder
+	{
+		public static void BindAll()
+		{
+			UIObjectFactory.SetPackageItemExtension(TransitionAdapterNode.URL, typeof(TransitionAdapterNode));
+			UIObjectFactory.SetPackageItemExtension(TransitionNode.URL, typeof(TransitionNode));
+		}
+	}
+}

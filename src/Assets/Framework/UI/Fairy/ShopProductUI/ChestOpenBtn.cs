@@ -1,0 +1,33 @@
+namespace ShopProductUI
+{
+    using FairyGUI;
+    public class ChestOpenBtn : GButton
+    {
+        public Controller status;
+        public Controller enough;
+        public GTextField freeCountlLabel;
+        public GTextField gemCountlLabel;
+        public GLoader keyIcon;
+        public GTextField keyCountlLabel;
+        public GTextField freeLabel;
+
+        public const string URL = "ui://ga8a8pe08nzp1l";
+
+        public static ChestOpenBtn CreateInstance()
+        {
+            return (ChestOpenBtn)UIPackage.CreateObject("ShopProductUI", "ChestOpenBtn");
+        }
+
+        public override void ConstructFromXML(FairyGUI.Utils.XML xml) {
+            base.ConstructFromXML(xml);
+
+            this.status = this.GetControllerAt(0);
+            this.enough = this.GetControllerAt(1);
+            this.freeCountlLabel = (GTextField)this.GetChildAt(1);
+            this.gemCountlLabel = (GTextField)this.GetChildAt(4);
+            this.keyIcon = (GLoader)this.GetChildAt(6);
+            this.keyCountlLabel = (GTextField)this.GetChildAt(7);
+            this.freeLabel = (GTextField)this.GetChildAt(9);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide13GuideStep1 : NPCDialogueStep
+{
+}

@@ -1,0 +1,6 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide13GuideStep4 : NPCDialogueStep
+{
+}

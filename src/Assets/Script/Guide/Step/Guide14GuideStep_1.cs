@@ -1,0 +1,6 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide14GuideStep1 : NPCDialogueStep
+{
+}

@@ -1,0 +1,6 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide14GuideStep3 : NPCDialogueStep
+{
+}

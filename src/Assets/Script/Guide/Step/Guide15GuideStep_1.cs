@@ -1,0 +1,6 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide15GuideStep1 : NPCDialogueStep
+{
+}

@@ -1,0 +1,27 @@
+using FairyGUI;
+using UnityEngine;
+
+public class Guide3GuideStep2 : NPCGuideStep
+{
+    public override void StepProcess()
+    {
+        base.StepProcess();
+
+        GameResultsWindow window = SingletonData<PopupManager>.Instance.GetTopWindow() as GameResultsWindow;
+        if (window == null)
+        {
+            this.StepEnd();
+            return;
+        }
+
+        EducationUI.EducationNode educationNode = EducationUI.EducationNode.Instance;
+
+        GButton targetBtn = window.mainNode.adapterNode.mainNode.backBtn;
+
+        Vector2 point = targetBtn.parent.TransformPoint(targetBtn.xy + targetBtn.size * 0.5f, educationNode);
+        float size = targetBtn.size.x * 1f;
+        educationNode.guideNode.size = new Vector2(size, size);
+        educationNode.guideNode.xy = point - educationNode.guideNode.size * 0.5f;
+        this.SetGestures(targetBtn, targetBtn, educationNode.guideNode);
+    }
+}// end Guide3GuideStep2

@@ -1,0 +1,11 @@
+using FairyGUI;
+
+namespace EducationmainUI
+{
+    public class EducationmainUIBinder
+    {
+        public static void BindAll()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HeroCircleBullet : HeroBullet
+{
+    public override void popNode()
+    {
+        base.popNode();
+        bulletType = BulletType.Circle;
+        radius = bulletNode.width;
+    }
+}

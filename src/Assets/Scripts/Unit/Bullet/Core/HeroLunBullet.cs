@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HeroLunBullet : HeroWeaponBullet
+{
+    public override void beginContact(Unit unit)
+    {
+        base.beginContact(unit);
+        Foe foe = unit as Foe;
+        if (!foe.unitData.dead)
+            foe.triggerFreezeEffect(weaponData.config.shoot.effectTime);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using SimpleFramework.Manager;
+using UnityEngine.Purchasing;
+
+public class PretreatEducationController : MonoBehaviour
+{
+	void OnDestroy()
+	{
+		if (EducationUI.EducationNode.Instance != null)
+		{
+			EducationUI.EducationNode.Instance.OnDestroy();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+public class HiddenEnemy : Enemy
+{
+    public override string[] stateTypes
+    {
+        get { return new string[] { attackStateType, deathStateType, "EnemyDodge", "EnemyHidden", "EnemyHold", "EnemyHurt", "EnemyMove", "EnemyPrepare" }; }
+    }
+    public override string attackStateType
+    {
+        get { return "HiddenEnemyAttack"; }
+    }
+
+    public override void popPrepare() {
+        base.popPrepare();
+
+        atkMax = 1;
+    }
+}

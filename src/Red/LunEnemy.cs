@@ -1,0 +1,14 @@
+public class LunEnemy : HiddenEnemy
+{
+   
+    public override string[] stateTypes
+    {
+        get { return new string[] { attackStateType, deathStateType, "EnemyDodge", "EnemyHidden", "EnemyHold", "EnemyHurt", "EnemyMove", "EnemyPrepare" }; }
+    }
+
+
+    public override string attackStateType
+    {
+        get { return "LunEnemyAttack"; }
+    }
+}

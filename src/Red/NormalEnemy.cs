@@ -1,0 +1,9 @@
+public class NormalEnemy : Enemy
+{
+  
+    public override void popPrepare() {
+        base.popPrepare();
+
+        atkMax = 1;
+    }
+}

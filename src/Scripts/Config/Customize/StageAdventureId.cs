@@ -1,0 +1,4 @@
+public class StageAdventureId
+{
+    public const int EndlessAttack = 98;
+}

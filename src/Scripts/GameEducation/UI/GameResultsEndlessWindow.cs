@@ -1,0 +1,13 @@
+using FenvoVan;
+using FenvoVan.Config.Education;
+
+public class GameResultItemData
+{
+    public BookConfig bookConfig;
+
+    public double gold;
+
+    public WeaponConfig weaponConfig;
+
+    public ObjectKeyCount objectKeyCount;
+}

@@ -1,0 +1,6 @@
+public class GameEndlessResultItemData
+{
+    public string title;
+
+    public string value;
+}

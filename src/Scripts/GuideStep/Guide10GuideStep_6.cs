@@ -1,0 +1,7 @@
+using UnityEngine;
+using FairyGUI;
+using DG.Tweening;
+
+public class Guide10GuideStep6 : NPCGuideStep
+{
+}

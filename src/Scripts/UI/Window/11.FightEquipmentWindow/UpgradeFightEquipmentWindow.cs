@@ -1,0 +1,8 @@
+using FairyGUI;
+using UnityEngine;
+
+using DragonLi.Core;
+#pragma warning disable CS0618
+
+public delegate void OnWeaponAttackChanged(WeaponUIData weaponData);
+public delegate void OnWeaponDefenseChanged(WeaponUIData weaponData);

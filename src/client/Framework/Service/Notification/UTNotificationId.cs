@@ -1,0 +1,4 @@
+public class UTNotificationId
+{
+    public const int Login = 1;
+}
