@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Extension;
 using UnityEngine.Purchasing.Security;
-using GameConfigLogic;
 using GameHTTP;
 using GameLib.NotificationCenter;
 using GameSDK;

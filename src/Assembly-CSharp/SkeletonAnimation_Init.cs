@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.Modules;
 
 namespace Spine.Unity {
 public static class SkeletonAnimation_Init {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameSDK;
-using GDK;
 using GameLib.NotificationCenter;
 using GamePurchasing;
 using UnityEngine;

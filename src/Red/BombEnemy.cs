@@ -1,4 +1,3 @@
-using Red;
 
 public class BombEnemy : WarningEnemy
 {

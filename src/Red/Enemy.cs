@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
-using Red;
 using EducationUI;
 
 public class Enemy : HealthUnit

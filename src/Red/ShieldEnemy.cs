@@ -1,4 +1,3 @@
-using Red;
 
 public class ShieldEnemy : Enemy
 {

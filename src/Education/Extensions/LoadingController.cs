@@ -1,11 +1,7 @@
 using UnityEngine;
-using SimpleFramework.Manager;
 using UnityEngine.Purchasing;
 using FairyGUI;
-using UnityEngine.Rendering.Universal;
-using FrameworkDesign;
 
-using SolreliaStore;
 
 public class LoadingController : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleFramework.Manager;
 using UnityEngine.Purchasing;
 
 public class PretreatEducationController : MonoBehaviour

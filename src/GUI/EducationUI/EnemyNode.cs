@@ -1,4 +1,3 @@
-using LuaInterface;
 using FairyGUI;
 using UnityEngine;
 using Spine.Unity;

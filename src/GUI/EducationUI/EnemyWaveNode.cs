@@ -1,4 +1,3 @@
-using LuaInterface;
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LuaInterface;
 using FairyGUI;
 using UnityEngine;
 using DG.Tweening;

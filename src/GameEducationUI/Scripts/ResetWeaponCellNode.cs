@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using FairyGUI;
 using FairyGUI.Utils;
 using EducationUI;
-using DataEnum;
-using AppDynamicOptions;
 using System.Numerics;
-using BattleUI;
 
 namespace GameEducationUI
 {

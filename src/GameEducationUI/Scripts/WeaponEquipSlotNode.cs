@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 using EducationUI;
-using DataEnum;
 using FairyGUI;
 
 namespace GameEducationUI

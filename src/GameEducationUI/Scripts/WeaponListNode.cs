@@ -1,9 +1,7 @@
 using FairyGUI;
 using UnityEngine;
 using EducationUI;
-using DataEnum;
 using FairyGUI.Utils;
-using GameUI;
 
 namespace GameEducationUI
 {

@@ -1,5 +1,4 @@
 using GameHTTP;
-using GameLib.Log;
 
 public class OrderDataHandler : DataHandler<OrderDataHandler>
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameHTTP;
 using GameLib.NotificationCenter;
-using GameLib.Log;
 
 public class ShopProductType
 {

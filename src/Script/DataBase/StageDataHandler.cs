@@ -1,4 +1,3 @@
-using GameLib.Extend;
 using GameHTTP;
 
 public class StageDataHandler : DataHandler<StageDataHandler>

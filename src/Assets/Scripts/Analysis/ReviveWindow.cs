@@ -1,7 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 using ReviveUI;
-using DataProperty;
 
 /// <summary>
 /// 战斗 -> 继续游戏页面

@@ -1,10 +1,8 @@
 using CommonUI;
-using DarkTonic.MasterAudio;
 using FairyGUI;
 using GamePurchasing;
 using UnityEngine;
 using SettingUI;
-using DataProperty;
 using Spine.Unity;
 
 public class ModifiedAvatarWindow : PopupWindow<ModifiedAvatarMainNode>

@@ -1,10 +1,8 @@
 using EducationUI;
 using FairyGUI;
-using GamePlatform;
 using GamePurchasing;
 using System.Collections.Generic;
 using ShopProductUI;
-using DataProperty;
 
 public class ShopProductWindow : PopupWindow<ShopProductMainNode>
 {

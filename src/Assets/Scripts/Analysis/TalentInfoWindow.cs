@@ -1,7 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 using TalentUI;
-using DataProperty;
 
 public class TalentInfoWindow : PopupWindow<TalentInfoMainNode>
 {

@@ -1,7 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 using GameEducationUI;
-using DataProperty;
 
 public class TalentRuleWindow : PopupWindow<TalentRulesMainNode>
 {

@@ -2,7 +2,6 @@ using FairyGUI;
 using UnityEngine;
 using TestUI;
 using System.Collections.Generic;
-using DataProperty;
 
 public class TestAdventureWindow : PopupWindow<TestAdventureNode>
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using FenvoVan;
-using FenvoVan.Config.Education;
-using FenvoVan.FairyGUIUtils;
 using EducationUI;
 using FairyGUI;
 using GamePauseUI;

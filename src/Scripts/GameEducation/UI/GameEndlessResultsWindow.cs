@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using FenvoVan;
-using FenvoVan.Config.Education;
-using FenvoVan.FairyGUIUtils;
 using EducationUI;
 using FairyGUI;
-using FairyGUIUtils;
 using GameResultsUI;
 
 public class GameEndlessResultsWindow : PopupWindow<GameEndlessResultsMainNode>

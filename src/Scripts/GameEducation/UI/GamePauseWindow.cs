@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using FenvoVan;
-using FenvoVan.Config.Education;
 using FairyGUI;
 using GamePauseUI;
 

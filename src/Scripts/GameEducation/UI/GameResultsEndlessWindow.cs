@@ -1,5 +1,3 @@
-using FenvoVan;
-using FenvoVan.Config.Education;
 
 public class GameResultItemData
 {

@@ -3,7 +3,6 @@ namespace ChestUI {
     using FairyGUI;
     using FairyGUI.Utils;
     using System.Collections.Generic;
-    using BaseUI;
 
     public class BookChapterNode : GComponent {
         public EducationData educationData { get; private set; }

@@ -1,5 +1,4 @@
 namespace ChestUI {
-    using BaseUI;
     using EducationUI;
     using FairyGUI;
     using FairyGUI.Utils;

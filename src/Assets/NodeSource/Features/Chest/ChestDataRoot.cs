@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using System;
-using ObjsEditor;
-using NodeSource.Tasks;
-using UnityEngine.Networking;
 using UnityEngine.Events;
 
 public class

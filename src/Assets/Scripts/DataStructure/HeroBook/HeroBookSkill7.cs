@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using Spine;
 using EducationUI;
-using LitJson;
 using Spine.Unity;
 using FairyGUI;
 using Newtonsoft.Json;

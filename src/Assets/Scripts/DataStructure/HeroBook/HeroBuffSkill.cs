@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using Spine;
 using EducationUI;
-using LitJson;
 using FairyGUI;
 
 public class HeroBuffSkill: HeroBaseSkill

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using Spine;
 using EducationUI;
-using LitJson;
 using Newtonsoft.Json;
 using Spine.Unity;
 using FairyGUI;

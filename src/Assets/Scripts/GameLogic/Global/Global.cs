@@ -4,7 +4,6 @@ using UnityEngine;
 using System.IO;
 using UnityEngine.SceneManagement;
 using System.Linq;
-using ProtoMsg;
 using DG.Tweening;
 using FairyGUI;
 using GameHTTP;

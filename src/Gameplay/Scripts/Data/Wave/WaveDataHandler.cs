@@ -1,7 +1,4 @@
 using UnityEngine;
-using ZalviNix.IO;
-using ZalviNix.SerializationAPI;
-using ZalviNix.WorldAPI;
 
 
 

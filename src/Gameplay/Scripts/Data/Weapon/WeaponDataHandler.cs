@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ZalviNix.WorldAPI;
-using ZalviNix.Config;
-using ZalviNix.Config.Weapon;
-using ZalviNix.SerializationAPI;
-using ZalviNix.IO;
-using ZalviNix.Player;
-using ZalviNix.QuestAPI;
 
 public class WeaponDataHandler : DataHandler<WeaponDataHandler>
 {

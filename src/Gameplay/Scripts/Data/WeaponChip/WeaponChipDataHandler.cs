@@ -1,11 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ZalviNix.Config;
-using ZalviNix.Config.Treasure;
-using ZalviNix.IO;
-using ZalviNix.SerializationAPI;
-using ZalviNix.Treasure;
-using ZalviNix.WorldAPI;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using Spine;
 using Spine.Unity;
-using Stateless;
 using DG.Tweening;
 using UnityEngine;
 

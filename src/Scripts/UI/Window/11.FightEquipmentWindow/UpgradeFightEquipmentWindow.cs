@@ -1,7 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 
-using DragonLi.Core;
 #pragma warning disable CS0618
 
 public delegate void OnWeaponAttackChanged(WeaponUIData weaponData);

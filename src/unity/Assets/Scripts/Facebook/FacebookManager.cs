@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.Networking;
-using GameLib.Collection;
 using System.Globalization;
 using GameHTTP;
 

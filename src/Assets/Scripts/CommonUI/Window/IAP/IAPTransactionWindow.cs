@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using CommonUI;
 using FairyGUI;
-using EducationHandler;
 
 
 public class IAPTransactionWindow : PopupWindow<IAPTransactionMainNode> {

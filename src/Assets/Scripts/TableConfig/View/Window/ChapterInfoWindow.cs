@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
-using IAP;
 
 public class ChapterInfoUIData {
 	public ChapterGetConfig getConfig;

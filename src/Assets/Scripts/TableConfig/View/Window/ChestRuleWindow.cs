@@ -1,13 +1,9 @@
 using UnityEngine;
 using FairyGUI;
-using FacebookAds;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using EducationUI;
 
-using UnitMatrix;
-using EducationRes;
-using IAP;
 
 public class ChestRuleWindow : PopupWindow<ChestUI.ChestRuleMainNode> {
 	BaseUISource _uiSource;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
-using FairyGUIRes;
 
 public class ChestWindow : PopupWindow<ChestUI.ChestMainNode> {
 	BaseUISource _uiSource;

@@ -1,15 +1,11 @@
 using UnityEngine;
 using FairyGUI;
 using System;
-using FacebookAds;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using EducationUI;
 using ChestUI;
 
-using UnitMatrix;
-using EducationRes;
-using IAP;
 
 public class ComboWindow : PopupWindow<BookGroupInfoMainNode> {
 	BaseUISource _uiSource;

@@ -1,12 +1,9 @@
 using UnityEngine;
 using FairyGUI;
-using FairyGUIRes;
 using System;
-using FacebookAds;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 
-using IAP;
 using GamePurchasing;
 using GameEducationUI;
 

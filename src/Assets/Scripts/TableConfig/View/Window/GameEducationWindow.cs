@@ -1,10 +1,7 @@
-using FairyGUIRes;
 using UnityEngine;
-using IAP;
 using GameEducationUI;
 using DG.Tweening;
 using FairyGUI;
-using UniRx;
 using GameLib.NotificationCenter;
 using GamePurchasing;
 using System.Security;

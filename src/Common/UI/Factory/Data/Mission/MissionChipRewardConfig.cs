@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Http;
 
 public class MissionChipRewardConfig : NSConfigObject
 {

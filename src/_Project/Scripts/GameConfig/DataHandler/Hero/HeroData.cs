@@ -1,4 +1,3 @@
-using GameConfig;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using BestHTTP;
 using System.Collections.Generic;
 using GameLib;
-using Hotfix;
 using UnityEngine;
 public class VersionHttp: HttpObject<VersionResultObject>
 {

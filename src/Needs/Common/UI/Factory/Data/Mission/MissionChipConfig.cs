@@ -1,4 +1,3 @@
-using Http;
 using System.Collections.Generic;
 
 public class MissionChipConfig : NSConfigObject

@@ -4,7 +4,6 @@ using FairyGUI;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 
 // 攻击
 public class HeroAttackState : HeroState

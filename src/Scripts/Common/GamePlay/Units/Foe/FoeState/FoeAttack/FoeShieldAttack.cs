@@ -1,4 +1,3 @@
-using ConfigModel;
 
 public class FoeShieldAttack : FoeAttack
 {

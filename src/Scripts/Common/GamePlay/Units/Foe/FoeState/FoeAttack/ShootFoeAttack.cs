@@ -1,5 +1,3 @@
-using ConfigModel;
-using GameUnity;
 using UnityEngine;
 
 public class ShootFoeAttack : FoeAttack

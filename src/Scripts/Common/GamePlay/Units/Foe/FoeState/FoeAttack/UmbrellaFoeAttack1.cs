@@ -1,4 +1,3 @@
-using ConfigModel;
 
 public class UmbrellaFoeAttack1 : FoeAttack
 {
