@@ -141,7 +141,7 @@ public class ShieldEnemy : Enemy
   
     private void EnemyData_ChangeShieldEvent(double health)
     {
-        if (enemyData.shieldType == Config.ShieldType.none)
+        if (enemyData.shieldType == EnemyShieldType.None)
             return;
 
         shieldCount += 1;

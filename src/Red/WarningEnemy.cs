@@ -1,5 +1,13 @@
 using EducationUI;
 
+public enum EnemyWarningStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 public class WarningEnemy : Enemy
 {
     

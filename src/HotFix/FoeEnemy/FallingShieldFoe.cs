@@ -2,7 +2,7 @@ public class FallingShieldFoe : WarningFoe
 {
     public override bool hasShield
     {
-        get { return enemyData.shieldType != Config.ShieldType.none && enemyData.shield > 0; }
+        get { return enemyData.shieldType != FoeShieldType.None && enemyData.shield > 0; }
     }
 
     protected override string walkAnime(float speed)

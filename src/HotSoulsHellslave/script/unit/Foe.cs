@@ -2,6 +2,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum FoeWarningStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 public class Foe : HealthUnit
 {
     public EducationUI.EnemyNode enemyNode { get; private set; }//敌人节点

@@ -13,7 +13,7 @@ public class EnemyPrepare : EnemyState {
 		enemy.playHoldAnime();
 		enemy.triggerHealthSkill();
 
-        if (this.enemy.enemyData.config.prepare == EnemyPrepare.Falling)
+        if (this.enemy.enemyData.config.prepare == Falling)
         {
             this.machine.TryEnter(State.EnemyHidden);
         }

@@ -1,3 +1,10 @@
+public enum EnemyShieldOverStatus
+{
+    None,
+    Stay,
+    Over
+}
+
 public class EnemyShieldOver : EnemyState {
 	public override string stateType { get { return State.EnemyShieldOver; } }
 

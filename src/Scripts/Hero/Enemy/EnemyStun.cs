@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum EnemyStunStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 public class EnemyStun : EnemyState {
 	public override string stateType { get { return State.EnemyStun; } }
 

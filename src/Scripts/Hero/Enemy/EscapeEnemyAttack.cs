@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum EscapeEnemyAttackStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 public class EscapeEnemyAttack : EnemyState {
 	public override string stateType { get { return State.EscapeEnemyAttack; } }
     public float moveSpeed { get; private set; }

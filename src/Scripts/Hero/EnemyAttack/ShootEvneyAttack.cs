@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum ShootEnemyAttackStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 public class ShootEnemyAttack : EnemyAttack
 {
     public override string stateType { get { return State.ShootEnemyAttack; } }

@@ -7,6 +7,16 @@ using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum HeroBookSkill1003Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    Stay,
+    Cooldown,
+    Over
+}
+
 public class HeroBookSkill1003 : HeroBookSkill
 {
     private HeroBookSkill1003Status _status;
@@ -152,7 +162,7 @@ public class HeroBookSkill1003 : HeroBookSkill
             if (status == HeroBookSkill1003Status.Stay)
             {
                 var enemies = unitMgr.activeEnemies();
-                foreach (var enemy in enemies)
+                foreach (Foe enemy in enemies)
                 {
                     if (enemy.assailable == false)
                     {

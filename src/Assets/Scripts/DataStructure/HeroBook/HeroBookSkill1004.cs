@@ -7,6 +7,16 @@ using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum HeroBookSkill1004Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    StayPrepare,
+    Stay,
+    Cooldown
+}
+
 public class HeroBookSkill1004 : HeroBookSkill
 {
     private HeroBookSkill1004Status _status;
@@ -150,7 +160,7 @@ public class HeroBookSkill1004 : HeroBookSkill
             if (status == HeroBookSkill1004Status.Stay)
             {
                 var enemies = unitMgr.activeEnemies();
-                foreach (var enemy in enemies)
+                foreach (Foe enemy in enemies)
                 {
                     if (enemy.assailable == false)
                     {

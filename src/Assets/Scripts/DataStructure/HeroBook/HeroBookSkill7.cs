@@ -7,6 +7,16 @@ using Spine.Unity;
 using FairyGUI;
 using Newtonsoft.Json;
 
+public enum HeroBookSkill7Status
+{
+    None,
+    Prepare,
+    Anime1,
+    Anime2,
+    Anime3,
+    Over
+}
+
 public class HeroBookSkill7 : HeroBookSkill
 {
     public SkeletonAnimation sa { get; private set; }

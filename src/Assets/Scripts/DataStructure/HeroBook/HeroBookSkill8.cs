@@ -4,6 +4,14 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill8Status
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 public class HeroBookSkill8 : HeroBookSkill
 {
     public SkeletonAnimation sa { get; private set; }

@@ -8,6 +8,16 @@ using Newtonsoft.Json;
 using Spine.Unity;
 using FairyGUI;
 
+public enum HeroBuffSkill9Status
+{
+    None,
+    Prepare,
+    Anime1,
+    Anime2,
+    Anime3,
+    Over
+}
+
 public class HeroBuffSkill9 : HeroBuffSkill
 {
     public override int buffPriority

@@ -5,6 +5,18 @@ using GameLib.NotificationCenter;
 using EducationUI;
 using System;
 
+public enum NPCGuideStepStatus
+{
+    None = 0,
+    ShowInPrepare = 1,
+    ShowIn = 2,
+    ShowTextPrepare = 3,
+    ShowText = 4,
+    ShowTextEnd = 5,
+    ShowOutPrepare = 6,
+    ShowOut = 7,
+}
+
 public class NPCGuideStep : GuideStep
 {
     protected float _currentDelay;

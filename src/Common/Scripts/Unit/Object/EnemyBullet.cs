@@ -1,5 +1,50 @@
 using UnityEngine;
 
+public enum EnemyBombBulletStatus
+{
+    None,
+    PrepareWarning,
+    Prepare,
+    Anime,
+    Over
+}
+
+public enum EnemyFallBulletStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Attack,
+    Over
+}
+
+public enum EnemyLunBulletStatus
+{
+    None,
+    Appear,
+    Stay,
+    Disappear,
+    Over
+}
+
+public enum EnemyPoisonBulletStatus
+{
+    None,
+    Prepare,
+    Anime1,
+    Anime2,
+    Anime3,
+    Over
+}
+
+public enum EnemyThornBulletStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Attack
+}
+
 public class EnemyBombBullet : EnemyWarningBullet
 {
     #region properties

@@ -91,7 +91,7 @@ public class TaskData : UnitSimpleData<TaskConfig>
         status = 2;
     }
 
-    public bool updateTask(string key, double count, int param)
+    public bool updateTask(string key, double count = 1, int param = 0)
     {
         if (status == 0)
             return false;

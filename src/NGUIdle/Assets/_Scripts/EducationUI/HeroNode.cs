@@ -6,6 +6,67 @@ using Spine.Unity;
 using DG.Tweening;
 using UnityEngine;
 
+public enum HeroChargeStatus
+{
+  None,
+  Prepare,
+  Anime,
+  Attack,
+  Over
+}
+
+public enum HeroChargeOverStatus
+{
+  None,
+  Anime,
+  Over
+}
+
+public enum HeroDeathStatus
+{
+  None,
+  Anime,
+  Over
+}
+
+public enum HeroHurtStatus
+{
+  None,
+  Anime,
+  Over
+}
+
+public enum HeroOverStatus
+{
+  None,
+  Prepare,
+  Anime,
+  Over
+}
+
+public enum HeroPrepareStatus
+{
+  None,
+  Prepare,
+  Guide,
+  Out,
+  Over
+}
+
+public enum HeroSkillStatus
+{
+  None,
+  Anime,
+  Over
+}
+
+public enum PetMoveStatus
+{
+  None,
+  Prepare,
+  Move
+}
+
 public class HeroCharge : HeroAttackState
 {
 

@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum ComboFoeAttackStatus
+{
+	None,
+	Hold,
+	Attack,
+	Over
+}
+
 public class ComboFoeAttack : FoeAttack {
 	public override string stateType { get { return State.ComboFoeAttack; } }
 	public FoeSkillAttackConfig skillConfig { get; private set; }

@@ -1,6 +1,16 @@
 using UnityEngine;
 using FairyGUI;
 
+public enum DashFoeAttackStatus
+{
+    None,
+    Prepare,
+    Warning,
+    Anime1,
+    Anime2,
+    Over
+}
+
 public class DashFoeAttack : FoeAttack {
 	public override string stateType { get { return State.DashFoeAttack; } }
 

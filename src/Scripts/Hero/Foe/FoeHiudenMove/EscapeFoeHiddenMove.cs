@@ -1,3 +1,10 @@
+public enum EscapeFoeHiddenMoveStatus
+{
+	None,
+	Anime,
+	Over
+}
+
 public class EscapeFoeHiddenMove : FoeHiddenMove {
 	public override string stateType{ get { return State.EscapeFoeHiddenMove; } } 
 	private EscapeFoeHiddenMoveStatus _escapeStatus;
@@ -58,7 +65,7 @@ public class EscapeFoeHiddenMove : FoeHiddenMove {
 
 	public override bool IsValidNextState(State nextState)
 	{
-		if(this.status == FoeHiddenMoveStatus.Prepare) {
+		if(this.hideStatus == FoeHiddenMoveStatus.Prepare) {
 			return nextState != null && nextState.stateType == this.enemyData.deathStateType;
 		} else {
 			return nextState != null && (nextState.stateType == this.enemyData.deathStateType || nextState.stateType == this.enemyData.hurtStateType);

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum EscapeFoeMoveStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 public class EscapeFoeMove : FoeMove
 {
     public override string stateType { get { return State.EscapeFoeMove; } }

@@ -1,4 +1,3 @@
-using WeaponSkillConfig = HeroWeapons.WeaponSkillConfig;
 
 public class HeroWeaponSkill15 : HeroWeaponSkill
 {

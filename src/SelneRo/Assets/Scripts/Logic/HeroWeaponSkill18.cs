@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WeaponSkillConfig = HeroWeapons.WeaponSkillConfig;
 
 public class HeroWeaponSkill18 : HeroWeaponSkill
 {

@@ -1,5 +1,4 @@
 using Spine.Unity;
-using WeaponSkillConfig = HeroWeapons.WeaponSkillConfig;
 
 public class HeroWeaponSkill4 : HeroWeaponSkill
 {

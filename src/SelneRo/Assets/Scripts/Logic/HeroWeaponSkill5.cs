@@ -1,4 +1,3 @@
-using WeaponSkillConfig = HeroWeapons.WeaponSkillConfig;
 
 public class HeroWeaponSkill5 : HeroWeaponSkill
 {

@@ -3,5 +3,6 @@ public class EventStatus
     public const int None = 0;
     public const int Lock = 1;
     public const int Unlock = 2;
+    public const int OK = Unlock;
     public const int Refresh = 3;
 }

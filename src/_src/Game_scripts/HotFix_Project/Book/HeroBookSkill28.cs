@@ -4,6 +4,15 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill28Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    Stay,
+    Cooldown
+}
+
 /*
  * 伏魔@主动技能
  * 警告：请勿使用ToArray()，因为它会导致GC。

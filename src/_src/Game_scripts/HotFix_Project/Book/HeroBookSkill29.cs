@@ -4,6 +4,15 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill29Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    Stay,
+    Cooldown
+}
+
 /*
  * 伏魔@主动技能
  * 警告：请勿使用ToArray()，因为它会导致GC。
@@ -71,7 +80,7 @@ public class HeroBookSkill29 : HeroBookSkill
         this._count = this.bookData.config.count;
         this.hero.heroAttackEvent += this.onHeroAttackEvent;
 
-        this.sa = SkeletonAnimation.getSkeletonAnimationGGraph("eft_book_12");
+        this.sa = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_book_12");
         this.sa.graph.visible = false;
         this.mainNode.battleNode.stageNode.effectUINode.AddChild(this.sa.graph);
         this.sa.AnimationState.Event += this.AnimationStateEvent;

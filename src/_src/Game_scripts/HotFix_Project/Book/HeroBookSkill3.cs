@@ -21,7 +21,7 @@ public class HeroBookSkill3 : HeroBookSkill
 
         this.hero.heroAttackEvent += this.onHeroAttackEvent;
 
-        this.sa = SkeletonAnimation.getSkeletonAnimationGGraph("eft_book_1");
+        this.sa = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_book_1");
         this.sa.graph.visible = false;
         this.mainNode.heroLayer.AddChild(this.sa.graph);
 

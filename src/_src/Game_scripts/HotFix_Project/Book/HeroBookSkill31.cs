@@ -2,6 +2,14 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill31Status
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
 /* 
  * 转轮土@主动技能
  * 常态
@@ -56,12 +64,12 @@ public class HeroBookSkill31 : HeroBookSkill
         this._scaleRate = 1f;
         this._attackRate = 1f;
 
-        this.downSa = SkeletonAnimation.getSkeletonAnimationGGraph("eft_book_13");
+        this.downSa = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_book_13");
         this.mainNode.downLayer.AddChild(this.downSa.graph);
         this.downSa.graph.xy = this.hero.heroNode.xy;
         this.downSa.graph.scale = this._scaleRate * Vector2.one;
 
-        this.upSa = SkeletonAnimation.getSkeletonAnimationGGraph("eft_book_13");
+        this.upSa = SkeletonAnimation_Init.getSkeletonAnimationGGraph("eft_book_13");
         this.hero.heroNode.parent.AddChild(this.upSa.graph);
         this.upSa.graph.xy = this.hero.heroNode.xy;
         this.upSa.graph.scale = this._scaleRate * Vector2.one;

@@ -5,6 +5,16 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill11Status
+{
+    None,
+    Prepare,
+    Anime1,
+    Anime2,
+    Anime3,
+    Over
+}
+
 public class HeroBookSkill11 : HeroBookSkill
 {
     public virtual string textKey { get { return "bookSkill11"; } }

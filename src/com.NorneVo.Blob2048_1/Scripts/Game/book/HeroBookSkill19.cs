@@ -3,6 +3,15 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill19Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    Stay,
+    Cooldown
+}
+
 public class HeroBookSkill19 : HeroBookSkill
 {
     private float _animeTime;

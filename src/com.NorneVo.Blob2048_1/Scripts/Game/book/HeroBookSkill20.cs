@@ -3,6 +3,15 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill20Status
+{
+    None,
+    Prepare,
+    PrepareOver,
+    Stay,
+    Cooldown
+}
+
 public class HeroBookSkill20 : HeroBookSkill
 {
     private HeroBookSkill20Status _status;

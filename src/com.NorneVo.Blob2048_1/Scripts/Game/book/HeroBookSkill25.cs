@@ -5,6 +5,17 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroBookSkill25Status
+{
+    None,
+    Prepare,
+    Anime1,
+    Anime2,
+    Anime3,
+    Anime4,
+    Over
+}
+
 public class HeroBookSkill25 : HeroBookSkill
 {
     public SkeletonAnimation sa { get; private set; }

@@ -1,6 +1,13 @@
 using FairyGUI;
 using Spine.Unity;
 
+public enum HeroBookSkill26Status
+{
+    None,
+    Stay,
+    Cooldown
+}
+
 public class HeroBookSkill26 : HeroBookSkill
 {
     public SkeletonAnimation sa { get; private set; }

@@ -1,6 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum HeroBookSkill27Status
+{
+    None,
+    Prepare,
+    Stay,
+    Cooldown
+}
+
 public class HeroBookSkill27 : HeroBookSkill
 {
     private HeroBookSkill27Status _status;

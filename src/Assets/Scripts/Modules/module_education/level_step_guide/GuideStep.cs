@@ -4,6 +4,15 @@ using GameLib;
 using FairyGUI;
 using DG.Tweening;
 
+public enum GuideStepStatus
+{
+    None = 0,
+    Start = 1,
+    Prepare = 2,
+    Process = 3,
+    Complete = 4,
+}
+
 public class GuideStep
 {
     public const string GuideStepResourceNameAnything = "anything";

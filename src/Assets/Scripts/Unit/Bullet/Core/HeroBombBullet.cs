@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum HeroBombBulletStatus
+{
+    None,
+    Prepare,
+    Stay,
+    Over
+}
+
 
 public class HeroBombBullet : HeroBullet
 {

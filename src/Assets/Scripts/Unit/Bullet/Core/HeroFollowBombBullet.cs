@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum HeroFollowBombBulletStatus
+{
+    None,
+    Prepare,
+    Follow,
+    Stay,
+    Over
+}
+
 
 public class HeroFollowBombBullet : HeroBullet
 {

@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum HeroShadowBulletStatus
+{
+    None,
+    Prepare,
+    Stay,
+    StayOver,
+    Over
+}
+
 
 public class HeroShadowBullet : HeroBullet
 {

@@ -100,9 +100,9 @@ public class CriticalAttackData
         this.type = BaseEffectType.Book;
 
         this.triggered = false;
-        this.attackRate = this.bookData.config.attackRate * this.bookData.accRate;
-        this.maxAttackRate = this.bookData.config.maxAttackRate * this.bookData.accRate;
-        this.minAttackRate = this.bookData.config.minAttackRate * this.bookData.accRate;
+        this.attackRate = (float)(this.bookData.config.attackRate * this.bookData.accRate);
+        this.maxAttackRate = (float)(this.bookData.config.maxAttackRate * this.bookData.accRate);
+        this.minAttackRate = (float)(this.bookData.config.minAttackRate * this.bookData.accRate);
         this.triggerCount = this.bookData.config.triggerCount;
         this.probability = this.bookData.realValueByFloat;
         this.priority = priority;

@@ -53,8 +53,8 @@ public class EnemyShieldSkill : EnemyBaseSkill
 
     private void onChangeShieldTypeEvent()
     {
-        shieldNode.alpha = enemy.enemyData.shieldType == ShieldType.None ? 0 : 1;
-        if (enemy.enemyData.shieldType != ShieldType.None)
+        shieldNode.alpha = enemy.enemyData.shieldType == FoeShieldType.None ? 0 : 1;
+        if (enemy.enemyData.shieldType != FoeShieldType.None)
         {
             onChangeShield(enemy.enemyData.shield);
         }

@@ -261,7 +261,7 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
 			Debug.Log("tableName " + tableName + " json: " + json);
 			if (supportEncrypt)
 			{
-				json = GameLib.XXTEA.Decrypt(json, string.Empty);
+				json = GameLib.XXTEA.Decrypt(json, "XXTEA_KEY_PLACEHOLDER");
 				Debug.Log("tableName " + tableName + " decrypt json: " + json);
 			}
 			if (json == null || json == string.Empty)

@@ -2,6 +2,23 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 
+public enum FoeAttackStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Hold,
+    Over
+}
+
+public enum FoeAttackMoveStatus
+{
+    None,
+    Prepare,
+    Stay,
+    Over
+}
+
 public class FoeAttack: FoeState{
     //===需要初始化===
     protected float _currentDelay;

@@ -2,6 +2,13 @@ using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum FoeDeathStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 public class FoeDeath: FoeState{
 	//===需要初始化===
     public static HashSet<string> DidEnterRemoveTags = new System.Collections.Generic.HashSet<string>()

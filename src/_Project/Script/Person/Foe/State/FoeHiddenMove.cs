@@ -1,6 +1,16 @@
 using System;
 using UnityEngine;
 
+public enum FoeHiddenMoveStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Warning,
+    Appear,
+    Over
+}
+
 public class FoeHiddenMove: FoeMove{
 	//===需要初始化===
     public float _currentHideDelay;

@@ -2,6 +2,21 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 
+public enum FoeHitBackStatus
+{
+    None,
+    Prepare,
+    Anime,
+    Over
+}
+
+public enum FoeHitBackMoveStatus
+{
+    None,
+    Start,
+    Stop
+}
+
 public class FoeHitBack: FoeNegative{
 	//===需要初始化===
     public float _currentDelay;

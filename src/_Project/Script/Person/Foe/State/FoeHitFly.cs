@@ -2,6 +2,23 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 
+public enum FoeHitFlyStatus
+{
+    None,
+    FlyPrepare,
+    FlyAnime,
+    FlyOver,
+    FlyOverPrepare,
+    FlyOverOver
+}
+
+public enum FoeHitFlyMoveStatus
+{
+    None,
+    Start,
+    Stop
+}
+
 public class FoeHitFly: FoeNegative{
 	//===需要初始化===
     public float _currentDelay;

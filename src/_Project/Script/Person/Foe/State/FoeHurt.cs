@@ -2,6 +2,13 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 
+public enum FoeHurtStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 public class FoeHurt: FoeState{
 	//===需要初始化===
     public float _currentDelay;

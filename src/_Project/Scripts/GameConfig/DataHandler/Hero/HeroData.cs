@@ -966,7 +966,7 @@ public class HeroData : HealthData
     public string getTitleString(BookConfig bookConfig)
     {
         ObjectConfig objectConfig = bookConfig.objectConfig;
-        return string.Format(hasBookAccRate(bookConfig.id) ? "[color=#FE7B00]{0}[/color]" : "{0}", Common.LocalizedStringForKey(objectConfig.Title, true, false)); ;
+        return string.Format(hasBookAccRate(bookConfig.id) ? "[color=#FE7B00]{0}[/color]" : "{0}", Common.LocalizedStringForKey(objectConfig.Title, true)); ;
     }
     /// <summary>
     /// 获取等级信息
@@ -988,10 +988,10 @@ public class HeroData : HealthData
         ObjectConfig objectConfig = bookConfig.objectConfig;
         double originValue = (bookData == null ? 0 : bookData.realValue);
         double newRealValue = originValue + newValue;
-        string tipString = Common.LocalizedStringForKey(originLevel > 0 ? objectConfig.upgradeTips : objectConfig.Tips, true, false);
+        string tipString = Common.LocalizedStringForKey(originLevel > 0 ? objectConfig.upgradeTips : objectConfig.Tips, true);
         if (originLevel == 0 && useContent)
         {
-            tipString = Common.LocalizedStringForKey(objectConfig.Content, true, false);
+            tipString = Common.LocalizedStringForKey(objectConfig.Content, true);
         }
         if (bookConfig.id == 1)
         {
@@ -1101,7 +1101,7 @@ public class HeroData : HealthData
         BookData bookData = heroBookData.getBookData(bookConfig.id);
         ObjectConfig objectConfig = bookConfig.objectConfig;
         double originValue = bookData.realValue;
-        string currentDesc = Common.LocalizedStringForKey(originLevel > 1 ? objectConfig.upgradeDesc : objectConfig.Desc, true, false);
+        string currentDesc = Common.LocalizedStringForKey(originLevel > 1 ? objectConfig.upgradeDesc : objectConfig.Desc, true);
         if (bookConfig.id == 1)
         {
             return string.Format(currentDesc, (Mathd.Floor(originValue * getBaseHealth())).toMPLString());

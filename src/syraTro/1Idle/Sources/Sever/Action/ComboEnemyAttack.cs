@@ -1,5 +1,13 @@
 using UnityEngine;
 using Spine;
+
+public enum ComboEnemyAttackStatus
+{
+    None,
+    Hold,
+    Attack,
+    Over
+}
    
 public class ComboEnemyAttack : EnemyAttack
 {

@@ -1,6 +1,16 @@
 using UnityEngine;
 using Spine;
 
+public enum DashEnemyAttackStatus
+{
+    None,
+    Prepare,
+    Warning,
+    Anime1,
+    Anime2,
+    Over
+}
+
 public class DashEnemyAttack : EnemyAttack
 {
     private     float   _dashDelay;

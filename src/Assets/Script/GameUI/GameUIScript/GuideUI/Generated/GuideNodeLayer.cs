@@ -1,3 +1,9 @@
+public enum GuideNodeLayerTouchStatus
+{
+	Normal = 0,
+	Block = 1,
+}
+
 namespace GuideUI
 {
 	using System.Collections.Generic;

@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
 
+public enum TravelStatus
+{
+    Lock = 0,
+    Unlock = 1,
+    Traveling = 2,
+}
+
 public class TravelData : UnitSimpleData<TravelConfig>
 {
     #region properties

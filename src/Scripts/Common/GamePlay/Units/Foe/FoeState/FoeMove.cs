@@ -1,5 +1,14 @@
 using UnityEngine;
 
+public enum FoeMoveStatus
+{
+	None,
+	Prepare,
+	Stay,
+	CheckAttack,
+	Over
+}
+
 public class FoeMove : FoeState
 {
 	public override string stateType

@@ -1,3 +1,10 @@
+public enum FoePrepareStatus
+{
+	None,
+	Stay,
+	Over
+}
+
 public class FoePrepare : FoeState
 {
 	public override string stateType

@@ -1,3 +1,10 @@
+public enum FoeRageOverStatus
+{
+	None,
+	Anime,
+	Over
+}
+
 public class FoeRageOver : FoeState
 {
 	public override string stateType

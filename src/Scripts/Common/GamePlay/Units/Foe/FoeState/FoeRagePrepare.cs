@@ -1,3 +1,10 @@
+public enum FoeRagePrepareStatus
+{
+	None,
+	Anime,
+	Over
+}
+
 public class FoeRagePrepare : FoeState
 {
 	public override string stateType

@@ -1,6 +1,21 @@
 using EducationUI;
 using GameLib.NotificationCenter;
 
+public enum FoeStateStatus
+{
+	None,
+	Prepare,
+	Stay,
+	Over
+}
+
+public enum FoeUIStatus
+{
+	None,
+	Show,
+	Hide
+}
+
 public abstract class FoeState : State
 {
 	public Foe enemy { get; protected set; }

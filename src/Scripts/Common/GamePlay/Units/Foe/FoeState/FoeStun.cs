@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum FoeStunStatus
+{
+	None,
+	Prepare,
+	Anime,
+	Over
+}
+
 public class FoeStun : FoeNegative
 {
 	public override string stateType

@@ -1,6 +1,15 @@
 using UnityEngine;
 using FairyGUI;
 
+public enum UmbrellaFoeMoveStatus
+{
+    None,
+    Prepare,
+    Stay,
+    CheckAttack,
+    Over
+}
+
 // 移动
 public class UmbrellaFoeMove : FoeState
 {

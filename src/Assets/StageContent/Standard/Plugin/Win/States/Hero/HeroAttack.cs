@@ -3,6 +3,13 @@ using FairyGUI;
 using Spine;
 using UnityEngine;
 
+public enum HeroAttackStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 // 攻击
 public class HeroAttack : HeroAttackState
 {

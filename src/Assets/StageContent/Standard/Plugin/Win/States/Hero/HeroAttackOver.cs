@@ -1,6 +1,13 @@
 using FairyGUI;
 using UnityEngine;
 
+public enum HeroAttackOverStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 // 攻击
 public class HeroAttackOver : HeroState
 {

@@ -5,6 +5,20 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroAttackMoveStatus
+{
+    None,
+    Start,
+    Stop
+}
+
+public enum HeroAttackingStatus
+{
+    None,
+    Start,
+    Stop
+}
+
 // 攻击
 public class HeroAttackState : HeroState
 {

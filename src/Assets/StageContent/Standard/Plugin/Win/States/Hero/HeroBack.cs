@@ -1,6 +1,13 @@
 using System.Linq;
 using UnityEngine;
 
+public enum HeroBackStatus
+{
+    None,
+    Move,
+    Over
+}
+
 // 闪避
 public class HeroBack : HeroState
 {

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum HeroBackOverStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 // 飞跃结束
 public class HeroBackOver : HeroState
 {

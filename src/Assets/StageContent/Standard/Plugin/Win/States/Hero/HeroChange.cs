@@ -3,6 +3,13 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 
+public enum HeroChangeStatus
+{
+    None,
+    Anime,
+    Over
+}
+
 // 安定
 public class HeroChange : HeroState
 {

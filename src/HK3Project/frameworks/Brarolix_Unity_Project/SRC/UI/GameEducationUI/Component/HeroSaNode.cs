@@ -6,6 +6,25 @@ using EducationUI;
 
 namespace GameEducationUI
 {
+	public enum HeroEduSaStatus
+	{
+		None = 0,
+		Show1 = 1,
+		Show2 = 2,
+		Show3 = 3,
+		Show4 = 4,
+		Show5 = 5,
+		Show6 = 6,
+		Hold = 7
+	}
+
+	public enum HeroEduDialogueStatus
+	{
+		None,
+		Show,
+		Hidden
+	}
+
 	public class HeroSaNode : GComponent
 	{
 		public GImage bg;

@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum ShootFoeAttackStatus
+{
+	None,
+	Prepare,
+	Anime,
+	Over
+}
+
 public class ShootFoeAttack : FoeAttack
 {
 	public override string stateType

@@ -1,3 +1,11 @@
+public enum UmbrellaFoeAttack1Status
+{
+	None,
+	Prepare,
+	Stay,
+	Over
+}
+
 
 public class UmbrellaFoeAttack1 : FoeAttack
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// 资源id
+/// </summary>
+public enum ResourceType
+{
+    Gold = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 连击技能书id (ComboId.BookSkillId)
+/// </summary>
+public enum ComboSkillIds
+{
+    HeShiTuSkill = 1010
+}

@@ -1,0 +1,1 @@
+public delegate void LoaderCallback(UnityEngine.Object asset);

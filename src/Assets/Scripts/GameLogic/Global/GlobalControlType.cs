@@ -1,0 +1,6 @@
+public enum GlobalControlType
+{
+    Normal = 0,
+    Guide = 1,
+    User = 2,
+}

@@ -1,0 +1,5 @@
+public enum GlobalSceneType
+{
+    SceneTypeNone = 0,
+    SceneTypeEdu = 1,
+}

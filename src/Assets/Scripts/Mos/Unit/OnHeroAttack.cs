@@ -1,0 +1,1 @@
+public delegate void OnHeroAttack(Unit unit, float attackRate);

@@ -1,0 +1,7 @@
+public enum WindowAniType
+{
+    Normal = 0,
+    Small = 1,
+    Middle = 2,
+    Full = 3,
+}

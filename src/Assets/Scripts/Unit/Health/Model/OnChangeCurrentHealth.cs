@@ -1,0 +1,1 @@
+public delegate void OnChangeCurrentHealth(double change, bool showAni);

@@ -1,0 +1,4 @@
+public static class ErrorCodeDefine
+{
+    public const ServerErrorCode NoError = ServerErrorCode.OK;
+}

@@ -1,0 +1,8 @@
+namespace GameHTTP
+{
+    public enum ErrorPopupType
+    {
+        Alert = 0,
+        None = 1,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameHTTP
+{
+    public static class WebSocketError
+    {
+        public const ServerErrorCode NoError = ServerErrorCode.OK;
+    }
+}

@@ -1,0 +1,5 @@
+public enum SimpleAlertWindowType
+{
+    OnlyOkBtn = 0,
+    ConfirmBtn = 1,
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// 可由字典重新加载的数据
+/// </summary>
+public interface IReloadData
+{
+    void ReloadData(Dictionary<string, object> data);
+}

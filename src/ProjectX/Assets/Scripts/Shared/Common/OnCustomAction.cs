@@ -1,0 +1,4 @@
+/// <summary>
+/// 无参数的通用事件
+/// </summary>
+public delegate void OnCustomAction();

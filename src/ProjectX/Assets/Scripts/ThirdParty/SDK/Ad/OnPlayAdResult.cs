@@ -1,0 +1,1 @@
+public delegate void OnPlayAdResult(string adScene, string adClickButton, AdsType type, bool result);

@@ -1,0 +1,1 @@
+public delegate void OnRequestAdResult(string adScene, string adClickButton, AdsType type, bool result);

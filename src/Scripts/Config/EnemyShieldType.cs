@@ -1,0 +1,6 @@
+public enum EnemyShieldType
+{
+    None,
+    Health,
+    Count
+}

@@ -1,0 +1,5 @@
+public enum FoeAttackType
+{
+	Normal,
+	Counter
+}

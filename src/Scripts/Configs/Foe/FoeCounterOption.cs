@@ -1,0 +1,6 @@
+[System.Flags]
+public enum FoeCounterOption
+{
+	None = 0,
+	Count = 1
+}

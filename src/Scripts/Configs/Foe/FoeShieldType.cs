@@ -1,0 +1,6 @@
+public enum FoeShieldType
+{
+	None,
+	Health,
+	Count
+}

@@ -1,0 +1,1 @@
+public delegate void OnChangeAdditionalAttack(double change, bool showAni);

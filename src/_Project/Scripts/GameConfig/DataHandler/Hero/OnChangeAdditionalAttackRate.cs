@@ -1,0 +1,1 @@
+public delegate void OnChangeAdditionalAttackRate(double change, bool showAni);

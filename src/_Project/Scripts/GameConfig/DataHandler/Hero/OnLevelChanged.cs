@@ -1,0 +1,1 @@
+public delegate void OnLevelChanged(int level, int exp, bool reset);

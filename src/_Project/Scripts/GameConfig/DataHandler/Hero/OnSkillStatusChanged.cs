@@ -1,0 +1,1 @@
+public delegate void OnSkillStatusChanged(bool canUseSkill, int skillCount);

@@ -1,0 +1,1 @@
+public delegate void OnWeaponChanged(WeaponUIData weaponData);
