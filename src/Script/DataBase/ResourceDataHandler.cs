@@ -90,7 +90,7 @@ sealed class ResourceDataHandler : DataHandler<ResourceDataHandler>
 
     public double GetLackCount(int id, double cost)
     {
-        double lackCount = -1;
+        double lackCount = GetCacheData(id).GetLackCount(cost);
         return lackCount;
     }
 

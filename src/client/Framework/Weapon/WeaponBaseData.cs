@@ -748,7 +748,7 @@ public class WeaponChipData : UnitSimpleData<WeaponChipConfig>, IObjectCount
 
     public double GetLackCount(double cost)
     {
-        return -1;
+        return cost - count;
     }
 
     public override Dictionary<string, object> toCacheData()

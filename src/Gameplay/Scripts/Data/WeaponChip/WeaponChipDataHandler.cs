@@ -81,7 +81,7 @@ public class WeaponChipDataHandler:DataHandler<WeaponChipDataHandler>
     
     public double GetLackCount(int id, double cost)
     {
-        return -1;
+        return getWeaponChipData(id).GetLackCount(cost);
     }
 
     /// <summary>

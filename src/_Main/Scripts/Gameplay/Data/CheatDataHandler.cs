@@ -54,6 +54,7 @@ public class CheatDataHandler : DataHandler<CheatDataHandler>
 
     protected override void OnInit()
     {
+        _tableName = "cheat";
     }
 
     protected override void OnLoadUserData()

@@ -134,6 +134,6 @@ public class ResourceData : IObjectCount
 
     public double GetLackCount(double cost)
     {
-        return -1;
+        return cost - Count;
     }
 }
