@@ -1,10 +1,11 @@
 // The start: a short console program that plays Unity's part and no more. It starts the game server's
 // stand-in, loads scene 0 (the boot scene with LoadingController), runs frames of 1/60 s and reads
 // commands on standard input, one a line:
-//   tap <path>       fire onClick on the first visible object, searched from the topmost window down,
+//   tap <path>       touch (begin, end, click) the first visible object, searched from the topmost window down,
 //                    whose names end with the /-separated path (name[3] is a list's fourth item)
 //   wait <seconds>   run that many seconds of frames (game time: they run as fast as they compute)
-//   show             print the visible UI tree: name, type, text, each controller's page
+//   show             print the visible UI tree: name, type, text, each controller's page (a list's items
+//                    outside its scrolled view are not visible)
 //   quit             leave
 // Scenes are not written: the table below says what each build index holds.
 using System;
@@ -65,7 +66,17 @@ static class Program
                 case "tap":
                     GObject target = words.Length > 1 ? Find(words[1]) : null;
                     if (target == null) Console.WriteLine("tap: nothing visible at " + (words.Length > 1 ? words[1] : "(no path)"));
-                    else target.onClick.Call();
+                    else
+                    {
+                        // as Unity does with an exception in an input handler: log it and go on
+                        try
+                        {
+                            target.onTouchBegin.Call();
+                            target.onTouchEnd.Call();
+                            target.onClick.Call();
+                        }
+                        catch (Exception e) { Debug.LogException(e); }
+                    }
                     break;
                 case "quit":
                     quit = true;
@@ -97,7 +108,7 @@ static class Program
 
     static void Show(GObject obj, int depth, StringBuilder sb)
     {
-        if (!obj.visible) return;
+        if (!obj.visible || !InView(obj)) return;
         sb.Append(' ', depth * 2).Append(obj.name).Append(" (").Append(obj.GetType().Name).Append(')');
         if (!string.IsNullOrEmpty(obj.text)) sb.Append(" \"").Append(obj.text.Replace("\n", "\\n")).Append('"');
         if (obj is GComponent com)
@@ -107,6 +118,14 @@ static class Program
             for (int i = 0; i < com.numChildren; i++) Show(com.GetChildAt(i), depth + 1, sb);
         }
         else sb.Append('\n');
+    }
+
+    /// <summary>Whether a list's item is in the list's view: a list shows only the items its scroll position brings in.</summary>
+    static bool InView(GObject obj)
+    {
+        if (!(obj.parent is GList list) || list.scrollPane == null || list.height <= 0 || obj.height <= 0) return true;
+        float top = obj.y - (obj.pivotAsAnchor ? obj.pivotY * obj.height : 0);
+        return top < list.scrollPane.posY + list.height && top + obj.height > list.scrollPane.posY;
     }
 
     /// <summary>The first visible object, from the topmost window down, whose names end with the path.</summary>
@@ -123,7 +142,7 @@ static class Program
 
     static GObject Search(GObject obj, string[] parts)
     {
-        if (!obj.visible) return null;
+        if (!obj.visible || !InView(obj)) return null;
         if (Matches(obj, parts, parts.Length - 1)) return obj;
         if (obj is GComponent com)
             for (int i = 0; i < com.numChildren; i++)

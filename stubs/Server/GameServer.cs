@@ -20,8 +20,8 @@
 //   GET  leaderboard/mails      data {mails:[{id,title,content,bonus}]}: mails for the user not yet acknowledged.
 //   POST leaderboard/mails/ack  data {ids:[...]}: the user has received those mails.
 // Periods are weeks, Monday 00:00 UTC to the next Monday ("deadline", Unix seconds); period numbers count weeks
-// since 1970-01-05. The reward rules are the game's own: the "reward" object of its rank configuration
-// (Resources/rank.json, key "reward", its "rule" list); without it there are no rules and no rewards.
+// since 1970-01-05. The reward rules are the server's own settings, Server/rules.json beside the stand-in (the same
+// rules as the "reward" of the game's rank.json, which the game shows until the server answers).
 // Mails: the list starts empty; the game posts none. AddMail puts one (for a user, or for everyone) on it.
 // The version file (cdn .../version.json) is not served: the game never requests it (VersionHttp.request is called
 // nowhere and its data is read nowhere), so the server would have nothing to put in it.
@@ -154,27 +154,17 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>The reward rules: the "rule" list of the "reward" object in the game's Resources/rank.json.</summary>
+        /// <summary>The reward rules: the server's own settings, the "rule" list of Server/rules.json beside the stand-in.</summary>
         static List<Dictionary<string, object>> LoadRules()
         {
             List<Dictionary<string, object>> rules = new List<Dictionary<string, object>>();
-            TextAsset config = Resources.Load<TextAsset>("rank");
-            if (config == null) return rules;
-            try
+            string file = Path.Combine(AppContext.BaseDirectory, "Server", "rules.json");
+            if (!File.Exists(file)) return rules;
+            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+            if (doc.RootElement.TryGetProperty("rule", out JsonElement list))
             {
-                using JsonDocument doc = JsonDocument.Parse(config.text);
-                if (doc.RootElement.ValueKind == JsonValueKind.Object
-                    && doc.RootElement.TryGetProperty("reward", out JsonElement reward)
-                    && reward.ValueKind == JsonValueKind.Object
-                    && reward.TryGetProperty("rule", out JsonElement list)
-                    && list.ValueKind == JsonValueKind.Array)
-                {
-                    foreach (JsonElement rule in list.EnumerateArray())
-                        if (ToObject(rule) is Dictionary<string, object> d) rules.Add(d);
-                }
-            }
-            catch (JsonException)
-            {
+                foreach (JsonElement rule in list.EnumerateArray())
+                    if (ToObject(rule) is Dictionary<string, object> d) rules.Add(d);
             }
             return rules;
         }

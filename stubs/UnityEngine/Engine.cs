@@ -155,22 +155,22 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Set false to silence the game's log (the player does so unless asked).</summary>
+        /// <summary>Set false to silence the game's log and warnings (the player does so unless asked); errors and exceptions always print.</summary>
         public static bool logEnabled = true;
 
-        static void Write(string kind, object message)
+        static void Write(string kind, object message, bool always = false)
         {
-            if (logEnabled) Console.Error.WriteLine(kind + message);
+            if (logEnabled || always) Console.Error.WriteLine(kind + message);
         }
 
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("[warning] ", message); }
-        public static void LogError(object message) { Write("[error] ", message); }
-        public static void LogException(Exception e) { Write("[exception] ", e); }
+        public static void LogError(object message) { Write("[error] ", message, true); }
+        public static void LogException(Exception e) { Write("[exception] ", e, true); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarningFormat(string format, params object[] args) { Write("[warning] ", string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("[error] ", string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("[error] ", string.Format(format, args), true); }
     }
 
     /// <summary>The device's Java bridge: this machine is no Android device, so every call fails as it does off Android.</summary>

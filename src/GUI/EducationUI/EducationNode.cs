@@ -402,6 +402,7 @@ namespace EducationUI
             }
             StageAdventureConfig adventureConfig = configs.Count > 0 ? configs.getRandomOne() : poolConfig.Adventure[0];
             adventureConfig.adventureRewardIndex = rewardIndex;
+            adventureConfig.reloadContent();
             if (poolData != null)
             {
                 poolData.addAdventure(adventureConfig);
@@ -526,7 +527,17 @@ namespace EducationUI
             ChapterUIData chapterData = mainData.chapterData;
             if (chapterData.canRevive && chapterData.currentReviveCount + chapterData.currentExtraReviveCount < chapterData.reviveCount)
             {
-                showBattleWindow(new ReviveWindow(reviveEvent));
+                // 复活界面关闭时可能多次回调, 只取第一次
+                bool answered = false;
+                showBattleWindow(new ReviveWindow(result =>
+                {
+                    if (answered)
+                    {
+                        return;
+                    }
+                    answered = true;
+                    reviveEvent(result);
+                }));
             }
             else
             {
@@ -536,10 +547,6 @@ namespace EducationUI
 
         private void reviveEvent(bool revive)
         {
-            if (status == GameStatus.Over)
-            {
-                return;
-            }
             if (!revive)
             {
                 endBattle(false);
@@ -793,7 +800,7 @@ namespace EducationUI
         }
 
         /// <summary>
-        /// 自动攻击: 按英雄的自动攻击间隔攻击攻击范围内最近的敌人
+        /// 自动攻击: 按英雄的自动攻击间隔朝最近的敌人出招 (出招时英雄会向敌人冲刺)
         /// </summary>
         private void updateAutoAttack(float dt)
         {
@@ -807,7 +814,7 @@ namespace EducationUI
                 return;
             }
             Foe target = hero.findNearestTarget();
-            if (target == null || !hero.inAttackRange(target))
+            if (target == null)
             {
                 return;
             }
@@ -816,15 +823,29 @@ namespace EducationUI
         }
 
         /// <summary>
-        /// 自动选择: 对最上层的战斗选择界面做一次自动选择
+        /// 自动选择: 最上层的战斗选择界面可点击时替玩家选择
         /// </summary>
         private void updateAutoSelect()
         {
             Window window = GRoot.inst.GetTopWindow();
-            if (window == null || window == _autoSelectWindow || !window.isShowing)
+            if (window == null || !window.isShowing)
             {
                 return;
             }
+            // 界面在自动选择的效果中不可点击; 之后又可点击(奇遇的下一步)时再选一次
+            if (!window.touchable)
+            {
+                if (window == _autoSelectWindow)
+                {
+                    _autoSelectWindow = null;
+                }
+                return;
+            }
+            if (window == _autoSelectWindow)
+            {
+                return;
+            }
+            _autoSelectWindow = window;
             if (window is BookWindow)
             {
                 (window as BookWindow).autoSelectBook();
@@ -860,9 +881,8 @@ namespace EducationUI
             }
             else
             {
-                return;
+                _autoSelectWindow = null;
             }
-            _autoSelectWindow = window;
         }
 
         /// <summary>
@@ -945,13 +965,16 @@ namespace EducationUI
                         break;
                 }
             }
-            if (selectConfig.Right)
+            if (adventureConfig.Bet)
             {
-                mainData.chapterData.rightBet();
-            }
-            else
-            {
-                mainData.chapterData.wrongBet();
+                if (selectConfig.Right)
+                {
+                    mainData.chapterData.rightBet();
+                }
+                else
+                {
+                    mainData.chapterData.wrongBet();
+                }
             }
         }
 
