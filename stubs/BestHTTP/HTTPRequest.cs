@@ -103,15 +103,8 @@ namespace BestHTTP
         public byte[] Data { get; private set; }
         public bool IsSuccess => StatusCode >= 200 && StatusCode < 300;
 
-        public string DataAsText
-        {
-            get
-            {
-                if (Data == null) return null;
-                int skip = Data.Length >= 3 && Data[0] == 0xEF && Data[1] == 0xBB && Data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(Data, skip, Data.Length - skip);
-            }
-        }
+        /// <summary>The body as UTF-8 text, a byte-order mark kept (the game's VersionHttp skips it).</summary>
+        public string DataAsText => Data == null ? null : Encoding.UTF8.GetString(Data);
     }
 
     public class HTTPRequest

@@ -23,8 +23,8 @@
 // since 1970-01-05. The reward rules are the server's own settings, Server/rules.json beside the stand-in (the same
 // rules as the "reward" of the game's rank.json, which the game shows until the server answers).
 // Mails: the list starts empty; the game posts none. AddMail puts one (for a user, or for everyone) on it.
-// The version file (cdn .../version.json) is not served: the game never requests it (VersionHttp.request is called
-// nowhere and its data is read nowhere), so the server would have nothing to put in it.
+// GET .../version.json: the server's version file, Server/version.json beside the stand-in, as it is: the app's
+// version data ({"status":0,"data":{"version":...}}), XXTEA-encrypted with the key VersionHttp decrypts with.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -176,6 +176,11 @@ namespace GameServerStandIn
             try
             {
                 string path = context.Request.Url.AbsolutePath;
+                if (path.EndsWith("/version.json", StringComparison.Ordinal))
+                {
+                    ServeFile(context, Path.Combine(AppContext.BaseDirectory, "Server", "version.json"));
+                    return;
+                }
                 int api = path.IndexOf("/api/", StringComparison.Ordinal);
                 string endpoint = api >= 0 ? path.Substring(api + 5).TrimEnd('/') : null;
                 Dictionary<string, object> body = null;
@@ -210,6 +215,18 @@ namespace GameServerStandIn
             byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer, JsonOptions));
             context.Response.StatusCode = httpStatus;
             context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        /// <summary>A file of the server's as it is (the version file: the app's version data, XXTEA-encrypted as the
+        /// game's VersionHttp reads it, behind a byte-order mark that VersionHttp skips).</summary>
+        static void ServeFile(HttpListenerContext context, string file)
+        {
+            byte[] bytes = File.ReadAllBytes(file);
+            context.Response.StatusCode = 200;
+            context.Response.ContentType = "text/plain";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -5,16 +5,27 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void BootsIntoTheMainScreenAndSwitchesTabs()
+        public void BootsIntoTheMainScreenWhoseTabsSwitchPages_FreshAndAgainWithTheSave()
         {
             using (PlayerSession session = new PlayerSession())
             {
-                session.Run("wait 5", "tap tabBtn4", "wait 1", "show");
-                Assert.DoesNotContain("[exception]", session.errors);
-                Assert.Contains("(GameEducationWindow)", session.output);
-                Assert.Equal("weapon", session.Page("mainNode", "tab"));
-                session.Run("wait 1", "tap tabBtn3", "wait 1", "show");
-                Assert.Equal("chapter", session.Page("mainNode", "tab"));
+                foreach (bool again in new[] { false, true })
+                {
+                    session.Run("show", "wait 5", "show", "tap tabBtn1", "wait 1", "show", "tap tabBtn2", "wait 1", "show",
+                        "tap tabBtn4", "wait 1", "show", "tap tabBtn5", "wait 1", "show", "tap tabBtn3", "wait 1", "show");
+                    Assert.DoesNotContain("[exception]", session.errors);
+                    string[] shows = session.output.Split("GRoot (GRoot)");
+                    Assert.Equal(8, shows.Length);
+                    Assert.Contains("LoadingNode (LoadingNode)", shows[1]);
+                    Assert.Contains("(GameEducationWindow)", shows[2]);
+                    Assert.DoesNotContain("LoadingNode", shows[2]);
+                    Assert.Contains("TravelNode (TravelNode)", shows[3]);
+                    Assert.Contains("TalentNode (TalentNode)", shows[4]);
+                    Assert.Contains("WeaponEquipNode (WeaponEquipNode)", shows[5]);
+                    Assert.Contains("OrderNode (OrderNode)", shows[6]);
+                    Assert.Contains("ChapterNode (ChapterNode)", shows[7]);
+                    Assert.DoesNotContain("TravelNode (TravelNode)", shows[7]);
+                }
             }
         }
     }
