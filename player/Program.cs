@@ -4,8 +4,10 @@
 //   tap <path>       touch (begin, end, click) the first visible object, searched from the topmost window down,
 //                    whose names end with the /-separated path (name[3] is a list's fourth item)
 //   wait <seconds>   run that many seconds of frames (game time: they run as fast as they compute)
-//   show             print the visible UI tree: name, type, text, each controller's page (a list's items
-//                    outside its scrolled view are not visible)
+//   type <path> <text>  type on the keyboard into the text input at path (it takes the focus): its text becomes
+//                    <text> (nothing after the path: emptied)
+//   show             print the visible UI tree: name, type, text, a loader's <url>, each controller's page (a
+//                    list's items outside its scrolled view are not visible)
 //   quit             leave
 // Scenes are not written: the table below says what each build index holds.
 using System;
@@ -34,10 +36,16 @@ static class Program
     {
         Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_SAVE") ?? Path.Combine(Environment.CurrentDirectory, "save");
         Debug.logEnabled = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
+        // The world's clock runs ahead of the machine's by the game time that `wait` has run: the server stand-in keeps
+        // to it, and the save folder keeps how far ahead it is, so that a save never sees time go back after a restart.
+        string clockFile = Path.Combine(Application.persistentDataPath, "clock-ahead");
+        double ahead = File.Exists(clockFile) ? double.Parse(File.ReadAllText(clockFile), CultureInfo.InvariantCulture) : 0;
+        DateTimeOffset started = DateTimeOffset.UtcNow;
+        Func<DateTimeOffset> world = () => started.AddSeconds(ahead + Time.realtimeSinceStartup);
         GameServer server = null;
         if (Environment.GetEnvironmentVariable("GAME_SERVER") == null)
         {
-            server = new GameServer(0);
+            server = new GameServer(0) { clock = world };
             server.Start();
             Environment.SetEnvironmentVariable("GAME_SERVER", server.url);
         }
@@ -78,6 +86,21 @@ static class Program
                         catch (Exception e) { Debug.LogException(e); }
                     }
                     break;
+                case "type":
+                    string[] pathAndText = words.Length > 1 ? words[1].Split(' ', 2) : new string[0];
+                    GTextInput input = pathAndText.Length > 0 ? Find(pathAndText[0]) as GTextInput : null;
+                    if (input == null) Console.WriteLine("type: no visible text input at " + (pathAndText.Length > 0 ? pathAndText[0] : "(no path)"));
+                    else
+                    {
+                        try
+                        {
+                            input.RequestFocus();
+                            input.text = pathAndText.Length > 1 ? pathAndText[1] : string.Empty;
+                            input.inputTextField.onChanged.Call();
+                        }
+                        catch (Exception e) { Debug.LogException(e); }
+                    }
+                    break;
                 case "quit":
                     quit = true;
                     break;
@@ -88,6 +111,7 @@ static class Program
         }
         EngineLoop.SendToAll("OnApplicationQuit");
         PlayerPrefs.Save();
+        File.WriteAllText(clockFile, (world() - DateTimeOffset.UtcNow).TotalSeconds.ToString(CultureInfo.InvariantCulture));
         server?.Stop();
         return 0;
     }
@@ -111,6 +135,7 @@ static class Program
         if (!obj.visible || !InView(obj)) return;
         sb.Append(' ', depth * 2).Append(obj.name).Append(" (").Append(obj.GetType().Name).Append(')');
         if (!string.IsNullOrEmpty(obj.text)) sb.Append(" \"").Append(obj.text.Replace("\n", "\\n")).Append('"');
+        if (obj is GLoader loader && !string.IsNullOrEmpty(loader.url)) sb.Append(" <").Append(loader.url).Append('>');
         if (obj is GComponent com)
         {
             foreach (Controller c in com.Controllers) sb.Append(" [").Append(c.name).Append('=').Append(c.selectedPage).Append(']');

@@ -166,6 +166,8 @@ namespace GameEducationUI
 			tabBtn4.selected = index == WeaponTabIndex;
 			tabBtn5.selected = index == OrderTabIndex;
 			pageList.ScrollToView(index, true, true);
+			//页面滚入视野时重新显示(虚拟列表的做法)，订单等按时间刷新的内容随之更新
+			pageItemRenderer(index, pageList.GetChildAt(index));
 		}
 
 		void travelTabEvent()

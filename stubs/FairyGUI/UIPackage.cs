@@ -22,6 +22,7 @@
 //
 // - Items: every top-level element with an id. `extension` of a component is Component (default), Button,
 //   Label, ProgressBar, Slider or ComboBox (the last two make a plain GComponent: no caller needs more).
+//   A Button component with mode="Check" is a check button: each click turns its selected state over.
 // - Inside a component, object elements are the children in GetChildAt order, <controller> elements the
 //   controllers in GetControllerAt order, <transition> elements the transitions in GetTransitionAt order
 //   (the three kinds may be interleaved). Any child element with src= is made by creating that item.

@@ -62,6 +62,8 @@ namespace FairyGUI
             _titleObject = GetChild("title");
             _iconObject = GetChild("icon");
             _buttonController = GetController("button");
+            // a check button (mode="Check") turns its selected state over on each click, before the click's other listeners
+            if (xml.GetAttribute("mode") == "Check") onClick.Add(() => selected = !selected);
             if (_titleObject != null && _title == null) _title = _titleObject.text;
             if (_iconObject != null && _icon == null) _icon = _iconObject.icon;
         }

@@ -13,6 +13,12 @@ namespace Game.Tests
     {
         public readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>The game server the player talks to (GAME_SERVER); null: the player starts its own stand-in.</summary>
+        public string server;
+
+        /// <summary>The game's test tools (GAME_TEST_TOOL=1): off unless a test turns them on.</summary>
+        public bool testTool;
+
         /// <summary>What the player printed on standard output.</summary>
         public string output { get; private set; }
 
@@ -31,7 +37,10 @@ namespace Game.Tests
             };
             start.Environment["GAME_SAVE"] = saveFolder;
             start.Environment.Remove("GAME_SERVER");
+            if (server != null) start.Environment["GAME_SERVER"] = server;
             start.Environment.Remove("GAME_LOG");
+            start.Environment.Remove("GAME_TEST_TOOL");
+            if (testTool) start.Environment["GAME_TEST_TOOL"] = "1";
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

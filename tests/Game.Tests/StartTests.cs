@@ -28,5 +28,20 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ReloadingTheGameGoesBackThroughTheLoadingScreenToTheMainScreen()
+        {
+            using (PlayerSession session = new PlayerSession { testTool = true })
+            {
+                // the test tool's "重启游戏" entry: Global.ReloadGame(true) -> the loading scene -> the main screen
+                session.Run("wait 5", "tap userLevelNode/testBtn", "wait 1", "tap list[34]", "wait 0.2", "show", "wait 8", "show");
+                Assert.DoesNotContain("[exception]", session.errors);
+                string[] shows = session.output.Split("GRoot (GRoot)");
+                Assert.Contains("LoadingNode (LoadingNode)", shows[1]);
+                Assert.Contains("(GameEducationWindow)", shows[2]);
+                Assert.DoesNotContain("LoadingNode", shows[2]);
+            }
+        }
     }
 }

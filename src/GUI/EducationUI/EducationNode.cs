@@ -120,6 +120,7 @@ namespace EducationUI
             autoSelectNode.visible = false;
             reloadAutoNodes();
             skillBtn.Reload(mainData.heroData);
+            gameInfoNode.reload(mainData);
             testBtn.visible = CommonConfig.supportTestTool && !TestUI.TestNode.HideTestButton;
             guideNode.touchable = false;
 
@@ -425,7 +426,14 @@ namespace EducationUI
             {
                 return;
             }
-            StageData stageData = mainData.chapterData.checkChapterOver();
+            ChapterUIData chapterData = mainData.chapterData;
+            if (chapterData.endlessStage && chapterData.isOver)
+            {
+                // 无尽模式: 一轮关卡打完进入下一轮, 难度按总关卡数递增
+                chapterData.reloadData(chapterData.chapterId + 1, 0, true, DataHandler<BuffDataHandler>.Instance.configRoot.buffInterval);
+                chapterData.reloadStageByCreate();
+            }
+            StageData stageData = chapterData.checkChapterOver();
             if (stageData == null)
             {
                 endBattle(true);
@@ -449,6 +457,7 @@ namespace EducationUI
             battleNode.stageInfoNode.stageLabel.text = getStageText(mainData.chapterData.stageId);
             status = GameStatus.Progress;
             ruleMgr.updateStatus(status);
+            GuideDataHandler.PostNotficationGuide4();
         }
 
         private string getStageText(int stageId)

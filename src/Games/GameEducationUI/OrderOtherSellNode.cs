@@ -29,6 +29,12 @@ namespace GameEducationUI
 
 		public override void Dispose()
 		{
+			Timers.inst.Remove(reloadLater);
+			if (educationData != null)
+			{
+				educationData.changeResourceEvent -= changeEvent;
+				educationData.weaponChipChangedEvent -= changeEvent;
+			}
 			foreach (OrderPoolData poolData in _poolDatas)
 			{
 				poolData.onRefreshPoolEvent -= refreshPoolEvent;
@@ -42,6 +48,10 @@ namespace GameEducationUI
 		public void reloadData(EducationData educationData)
 		{
 			this.educationData = educationData;
+			this.educationData.changeResourceEvent -= changeEvent;
+			this.educationData.changeResourceEvent += changeEvent;
+			this.educationData.weaponChipChangedEvent -= changeEvent;
+			this.educationData.weaponChipChangedEvent += changeEvent;
 			foreach (OrderPoolData poolData in _poolDatas)
 			{
 				poolData.onRefreshPoolEvent -= refreshPoolEvent;
@@ -61,6 +71,20 @@ namespace GameEducationUI
 		private void refreshPoolEvent(OrderPoolData orderPoolData)
 		{
 			reloadList();
+		}
+
+		//出售或兑换后资源、碎片变了：下一帧重新读取订单池
+		private void changeEvent(int id)
+		{
+			Timers.inst.Add(0, 1, reloadLater);
+		}
+
+		private void reloadLater(object param = null)
+		{
+			if (educationData != null)
+			{
+				reloadData(educationData);
+			}
 		}
 
 		private void reloadList()

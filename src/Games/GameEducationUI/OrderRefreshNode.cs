@@ -27,7 +27,13 @@ namespace GameEducationUI
 
 		public override void Dispose()
 		{
-			Timers.inst.Remove(updateTime);
+			Timers.inst.Remove(timeEvent);
+			Timers.inst.Remove(reloadLater);
+			if (educationData != null)
+			{
+				educationData.changeResourceEvent -= changeEvent;
+				educationData.weaponChipChangedEvent -= changeEvent;
+			}
 			if (poolData != null)
 			{
 				poolData.onRefreshPoolEvent -= refreshPoolEvent;
@@ -41,6 +47,10 @@ namespace GameEducationUI
 		public void reloadData(EducationData educationData, OrderPoolData poolData)
 		{
 			this.educationData = educationData;
+			this.educationData.changeResourceEvent -= changeEvent;
+			this.educationData.changeResourceEvent += changeEvent;
+			this.educationData.weaponChipChangedEvent -= changeEvent;
+			this.educationData.weaponChipChangedEvent += changeEvent;
 			if (this.poolData != null)
 			{
 				this.poolData.onRefreshPoolEvent -= refreshPoolEvent;
@@ -48,14 +58,28 @@ namespace GameEducationUI
 			this.poolData = poolData;
 			this.poolData.onRefreshPoolEvent += refreshPoolEvent;
 			reloadList();
-			Timers.inst.Remove(updateTime);
-			Timers.inst.Add(1, 0, updateTime);
+			Timers.inst.Remove(timeEvent);
+			Timers.inst.Add(1, 0, timeEvent);
 			updateTime();
 		}
 
 		private void refreshPoolEvent(OrderPoolData orderPoolData)
 		{
 			reloadList();
+		}
+
+		//出售或兑换后资源、碎片变了：下一帧重新读取订单池
+		private void changeEvent(int id)
+		{
+			Timers.inst.Add(0, 1, reloadLater);
+		}
+
+		private void reloadLater(object param = null)
+		{
+			if (educationData != null && poolData != null)
+			{
+				reloadData(educationData, educationData.getOrderPoolData(poolData.id));
+			}
 		}
 
 		private void reloadList()
@@ -69,9 +93,19 @@ namespace GameEducationUI
 			(obj as OrderProductCellNode).reload(_orderDatas[index]);
 		}
 
-		private void updateTime(object param = null)
+		private void updateTime()
 		{
 			timeLabel.text = DateTimeFormatter.Default2Unit.GetFormatString(poolData.refreshRemainTime);
+		}
+
+		private void timeEvent(object param)
+		{
+			updateTime();
+			//到了刷新时间：重新读取订单池(按时间刷新)
+			if (poolData.refreshTime > 0 && poolData.refreshRemainTime <= 0)
+			{
+				reloadLater();
+			}
 		}
 
 		public static OrderRefreshNode CreateInstance()

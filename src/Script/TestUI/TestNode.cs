@@ -463,7 +463,7 @@ namespace TestUI {
 		}
 
 		void popupOfflineRewardWindow() {
-			PopupManager.Instance.ShowWindow<GameEducationWindow>();
+			PopupManager.Instance.ShowWindow<OfflineRewardWindow>();
 		}
 
 		void testPopupRateWindow() {

@@ -462,13 +462,13 @@ public class WeaponInstanceData : UnitSimpleData<WeaponConfig>, IEquipment {
                 float checkNum2 = ((float)indexRestNum) / recast.baseCons.split;
                 float value = FloatConvert.toCCRandom01(((float)(indexRestNum + 1)) / recast.baseCons.split - checkNum2) + checkNum2;
                 WeaponRecastBaseResultObject data = new WeaponRecastBaseResultObject();
-                data.index = index * 1000;
-                data.value = value * 1000f;
+                data.index = index;
+                data.value = value;
                 UnitBaseRangeData newDataRange = new UnitBaseRangeData();
                 newDataRange.initialize(data.index, data.value, dataRange.baseExtraIndex, dataRange.baseExtraRate);
 
-                data.effect = 1000d * upgradeData.effectData.config.getEffect(upgradeData.effectData.level, one.Value, newDataRange);
-                data.nextEffect = 1000d * (upgradeData.effectData.isMaxLevel ? data.effect : upgradeData.effectData.config.getEffect(upgradeData.effectData.level + 1, one.Value, newDataRange));
+                data.effect = upgradeData.effectData.config.getEffect(upgradeData.effectData.level, one.Value, newDataRange);
+                data.nextEffect = (upgradeData.effectData.isMaxLevel ? data.effect : upgradeData.effectData.config.getEffect(upgradeData.effectData.level + 1, one.Value, newDataRange));
                 values[one.Key] = data;
             }
         }
@@ -482,8 +482,8 @@ public class WeaponInstanceData : UnitSimpleData<WeaponConfig>, IEquipment {
         foreach (var one in skillDatas) {
             if(one.Value.skill.recast) {
                 WeaponRecastSkillResultObject data = new WeaponRecastSkillResultObject();
-                data.value = getRate(recast.skill) * 1000f;
-                data.effect = one.Value.skill.value.value(data.value) * 1000d;
+                data.value = getRate(recast.skill);
+                data.effect = one.Value.skill.value.value(data.value);
                 values[one.Key] = data;
             }
         }

@@ -92,6 +92,7 @@ public class ReviveWindow : BattleWindow<ReviveMainNode>
 
     public override void CloseBtnEvent()
     {
+        Timers.inst.Remove(updateTime);
         if (this._callback != null)
         {
             this._callback(this._reviveResult);

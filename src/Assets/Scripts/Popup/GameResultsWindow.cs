@@ -296,7 +296,7 @@ public class GameResultsWindow : PopupWindow<GameResultsUI.GameResultsMainNode>
         if (_passed)
             chapterId += 1;
         GameResultsNode node = mainNode.adapterNode.mainNode;
-        ChapterConfig chapterConfig = educationData.chapterDataRoot.getChapterConfigById(chapterId);
+        ChapterConfig chapterConfig = educationData.chapterDataRoot.getChapterConfigById(Mathf.Min(chapterId, educationData.chapterDataRoot.config.maxChapter));
         if (!educationData.checkEnergyEnough(chapterConfig.costEnergy))
         {
             //补偿一下能量，否则直接跳转会因为能量不足而直接弹出能量不足的弹窗，影响体验

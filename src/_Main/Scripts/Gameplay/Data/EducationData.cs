@@ -83,6 +83,10 @@ public class EducationData
         {
             item.Value.taskRefreshEvent += taskRefreshEvent;
         }
+        foreach (OrderPoolData poolData in orderDataRoot.orderPoolDataArray)
+        {
+            poolData.onRefreshPoolEvent += orderPoolRefreshEvent;
+        }
 
         if (NTPManger.Instance.isEffective)
         {
@@ -109,6 +113,10 @@ public class EducationData
         foreach (var item in taskDataRoot.categoryDatas)
         {
             item.Value.taskRefreshEvent -= taskRefreshEvent;
+        }
+        foreach (OrderPoolData poolData in orderDataRoot.orderPoolDataArray)
+        {
+            poolData.onRefreshPoolEvent -= orderPoolRefreshEvent;
         }
         Timers.inst.Remove(retryRankRequest);
     }
@@ -597,6 +605,21 @@ public class EducationData
             return false;
         }
         instanceData.setRecastSkillObject(result);
+        finishRecast(instanceData);
+        return true;
+    }
+
+    /// <summary>
+    /// 还原重铸：支付还原消耗，写回重铸前的数值
+    /// </summary>
+    public bool rollbackRecastWeapon(WeaponInstanceData instanceData, WeaponRecastData recastData)
+    {
+        if (!claimCostList(instanceData.config.recast.rollback, "还原重铸"))
+        {
+            return false;
+        }
+        instanceData.setRecastBaseObject(recastData.baseValues);
+        instanceData.setRecastSkillObject(recastData.skillValues);
         finishRecast(instanceData);
         return true;
     }
@@ -1253,6 +1276,8 @@ public class EducationData
         OrderPoolData poolData = orderDataRoot.getPoolData(poolId);
         if (NTPManger.Instance.isEffective)
         {
+            poolData.checkDayRefresh();
+            poolData.updateByNtpTime(NTPManger.Instance.time);
             refreshOrderPool(poolData, false);
         }
         return poolData;
@@ -1262,6 +1287,14 @@ public class EducationData
     /// 达叔的订单池
     /// </summary>
     public OrderPoolData specialPoolData { get { return getOrderPoolData(OrderPoolId.Dashu2); } }
+
+    /// <summary>
+    /// 按天(周)刷新的订单池到了刷新时间：重新生成订单
+    /// </summary>
+    private void orderPoolRefreshEvent(OrderPoolData poolData)
+    {
+        refreshOrderPool(poolData, true);
+    }
 
     private void refreshOrderPool(OrderPoolData poolData, bool force)
     {
@@ -1368,7 +1401,7 @@ public class EducationData
     #region 奇遇任务
 
     /// <summary>
-    /// 进行中的任务
+    /// 进行中的战斗任务（奇遇对话类任务不在战斗中完成）
     /// </summary>
     public TaskData battleTaskData
     {
@@ -1377,7 +1410,7 @@ public class EducationData
             foreach (TaskCategoryData categoryData in taskDataRoot.categoryDataArray)
             {
                 TaskGroupData groupData = categoryData.beginTaskGroupData;
-                if (groupData != null && groupData.taskData != null && groupData.taskData.status == 1)
+                if (groupData != null && groupData.taskData != null && groupData.taskData.status == 1 && groupData.taskData.config.type != TaskType.adventure)
                 {
                     return groupData.taskData;
                 }

@@ -77,6 +77,10 @@ public class GameEducationWindow : PopupWindow<GameEducationMainNode>
 			}
 			else {
 				isPopup = true;
+				Common.SetIntegerToUserDefaults(1, "rateShow");
+			}
+			if (isPopup) {
+				SingletonData<PopupManager>.Instance.AddPopupOption(PopupNodeOption.RateShow);
 			}
 		}
     }

@@ -12,6 +12,7 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
     private WeaponData _weaponData;
     private bool _isEquipped;
     private List<ObjectKeyCount> _costList;
+    private List<string> _abilityList;
     private bool _unlocked;
 
     public WeaponEquipUpgradeWindow(WeaponInstanceData weaponInstanceData, WeaponData weaponData, bool isEquipped)
@@ -46,6 +47,7 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
         {
             educationData.changeResourceEvent -= changeResourceEvent;
             educationData.weaponChipChangedEvent -= weaponChipChangedEvent;
+            educationData.weaponRecastEvent -= weaponRecastEvent;
         }
         _uiSource.RemovePackage();
         base.Dispose();
@@ -57,6 +59,7 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
 
         WeaponEquipUpgradeNode node = mainNode.adapterNode.mainNode;
         node.list.itemRenderer = itemRenderer;
+        node.abilityList.itemRenderer = abilityItemRenderer;
         node.equipBtn.title = Common.LocalizedStringForKey("装备");
         node.upgradeBtn.title = Common.LocalizedStringForKey("升级");
         node.unlockBtn.title = Common.LocalizedStringForKey("解锁");
@@ -74,6 +77,7 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
 
         educationData.changeResourceEvent += changeResourceEvent;
         educationData.weaponChipChangedEvent += weaponChipChangedEvent;
+        educationData.weaponRecastEvent += weaponRecastEvent;
         reload();
     }
 
@@ -95,6 +99,11 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
             node.upgradeLabel.text = string.Empty;
             node.maxLevelLabel.visible = false;
             _costList = new List<ObjectKeyCount>() { new ObjectKeyCount("weaponChip" + _weaponData.id, _weaponData.unlockChipCost) };
+            _abilityList = new List<string>();
+            foreach (WeaponSkillConfig skill in weaponConfig.skills)
+            {
+                _abilityList.Add(skill.unlockSkillDesc);
+            }
         }
         else
         {
@@ -108,20 +117,31 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
             node.upgradeLabel.text = _weaponInstanceData.isMaxLevel ? string.Empty : _weaponInstanceData.showUpgradeRateText;
             node.maxLevelLabel.visible = _weaponInstanceData.isMaxLevel;
             node.upgradeBtn.visible = !_weaponInstanceData.isMaxLevel;
-            node.resetBtn.visible = _weaponInstanceData.skillExist;
+            node.resetBtn.visible = weaponConfig.recast != null;
             _costList = new List<ObjectKeyCount>();
             if (!_weaponInstanceData.isMaxLevel)
             {
                 _costList.Add(new ObjectKeyCount("weaponChip" + _weaponInstanceData.configId, _weaponInstanceData.chip));
                 _costList.Add(new ObjectKeyCount("resourceGold", _weaponInstanceData.cost));
             }
+            _abilityList = new List<string>();
+            foreach (WeaponInstanceSkillData skillData in _weaponInstanceData.skillDatas.Values)
+            {
+                _abilityList.Add(skillData.skillDesc);
+            }
         }
         node.list.numItems = _costList.Count;
+        node.abilityList.numItems = _abilityList.Count;
     }
 
     private void itemRenderer(int index, GObject obj)
     {
         (obj as EquipMaterialCellNode).reload(_costList[index]);
+    }
+
+    private void abilityItemRenderer(int index, GObject obj)
+    {
+        (obj as WeaponAbilityCellNode).title = _abilityList[index];
     }
 
     private void changeResourceEvent(int id)
@@ -132,6 +152,14 @@ public class WeaponEquipUpgradeWindow : PopupWindow<WeaponEquipUpgradeMainNode>
     private void weaponChipChangedEvent(int id)
     {
         if (id == _weaponData.id)
+        {
+            reload();
+        }
+    }
+
+    private void weaponRecastEvent(int id)
+    {
+        if (_weaponInstanceData != null && id == _weaponInstanceData.id)
         {
             reload();
         }

@@ -3,7 +3,7 @@ using FairyGUI;
 using GameEducationUI;
 
 /// <summary>
-/// 重铸结果：打开时新值尚未写入武器，显示时已写入
+/// 重铸结果：构造时新值尚未写入武器，记下重铸前的数值(可付还原消耗还原)，显示时已写入
 /// </summary>
 public class WeaponResetResultWindow : PopupWindow<WeaponResetResultMainNode>
 {
@@ -11,6 +11,8 @@ public class WeaponResetResultWindow : PopupWindow<WeaponResetResultMainNode>
     private WeaponInstanceData _weaponInstanceData;
     private Dictionary<string, WeaponRecastBaseResultObject> _baseResult;
     private Dictionary<int, WeaponRecastSkillResultObject> _skillResult;
+    private WeaponRecastData _recastData;
+    private bool _success;
 
     public WeaponResetResultWindow(WeaponInstanceData weaponInstanceData, Dictionary<string, WeaponRecastBaseResultObject> baseResult, Dictionary<int, WeaponRecastSkillResultObject> skillResult)
     {
@@ -24,6 +26,8 @@ public class WeaponResetResultWindow : PopupWindow<WeaponResetResultMainNode>
         _weaponInstanceData = weaponInstanceData;
         _baseResult = baseResult;
         _skillResult = skillResult;
+        _recastData = new WeaponRecastData(weaponInstanceData);
+        _success = _baseResult != null ? _weaponInstanceData.successRecastBase(_baseResult) : _weaponInstanceData.successRecastSkill(_skillResult);
     }
 
     public override void Dispose()
@@ -37,24 +41,22 @@ public class WeaponResetResultWindow : PopupWindow<WeaponResetResultMainNode>
         base.OnInit();
 
         WeaponResetResultNode node = mainNode.adapterNode.mainNode;
-        bool success = _baseResult != null ? _weaponInstanceData.successRecastBase(_baseResult) : _weaponInstanceData.successRecastSkill(_skillResult);
-        node.status.selectedPage = success ? "success" : "fail";
-        node.titleLabel.text = success ? Common.LocalizedStringForKey("重铸成功") : Common.LocalizedStringForKey("重铸失败");
+        node.status.selectedPage = _success ? "success" : "fail";
+        node.titleLabel.text = _success ? Common.LocalizedStringForKey("重铸成功") : Common.LocalizedStringForKey("重铸失败");
         node.nameLabel.text = Common.LocalizedStringForKey(_weaponInstanceData.config.objectConfig.Title);
         (node.iconNode as EducationUI.WeaponIconNode).reload(_weaponInstanceData.config);
 
-        List<ObjectKeyCount> costList = _baseResult != null ? _weaponInstanceData.config.recastBaseCost : _weaponInstanceData.config.recastSkillCost;
-        node.costNode.visible = costList.Count > 0;
-        if (costList.Count > 0)
+        List<ObjectKeyCount> rollback = _weaponInstanceData.config.recast.rollback;
+        node.costNode.visible = rollback.Count > 0;
+        if (rollback.Count > 0)
         {
-            ObjectConfig costConfig = costList[0].ObjectConfig;
-            node.costNode.iconNode.url = costConfig.Url;
-            node.costNode.countLabel.text = ObjectConvert.toMPString(costList[0].Count);
+            node.costNode.iconNode.url = rollback[0].ObjectConfig.Url;
+            node.costNode.countLabel.text = ObjectConvert.toMPString(rollback[0].Count);
         }
         node.okBtn.title = Common.LocalizedStringForKey("确定");
         node.okBtn.onClick.Add(CloseBtnEvent);
-        node.adBtn.title = Common.LocalizedStringForKey("免费重铸");
-        node.adBtn.onClick.Add(adBtnEvent);
+        node.adBtn.title = Common.LocalizedStringForKey("还原");
+        node.adBtn.onClick.Add(rollbackEvent);
     }
 
     protected override void OnShown()
@@ -74,34 +76,13 @@ public class WeaponResetResultWindow : PopupWindow<WeaponResetResultMainNode>
         }
     }
 
-    private void adBtnEvent()
+    private void rollbackEvent()
     {
-        TransferManager.gt_ad_button_click("重铸", "recastweapon");
-        bool isSuccess = educationNode.playRewardedVideoAd("recastweapon", "ad_recastweapon_click_button", playAdsResult);
-        TransferManager.gt_ad_show("重铸", "recastweapon", isSuccess);
-    }
-
-    private void playAdsResult(bool result)
-    {
-        TransferManager.gt_ad_show_end("重铸", "recastweapon", result);
-        if (!result)
+        if (!educationData.rollbackRecastWeapon(_weaponInstanceData, _recastData))
         {
+            educationNode.goldNotEnough();
             return;
         }
         CloseBtnEvent();
-        if (_baseResult != null)
-        {
-            var array = educationData.tryRecastWeaponBase(_weaponInstanceData);
-            var window = new WeaponResetResultWindow(_weaponInstanceData, array, null);
-            SingletonData<PopupManager>.Instance.ShowWindow(window);
-            educationData.recastWeaponBase(_weaponInstanceData, array);
-        }
-        else
-        {
-            var array = educationData.tryRecastWeaponSkill(_weaponInstanceData);
-            var window = new WeaponResetResultWindow(_weaponInstanceData, null, array);
-            SingletonData<PopupManager>.Instance.ShowWindow(window);
-            educationData.recastWeaponSkill(_weaponInstanceData, array);
-        }
     }
 }

@@ -34,8 +34,8 @@ public class WeaponResetWindow : PopupWindow<WeaponResetMainNode>
         WeaponResetNode node = mainNode.adapterNode.mainNode;
         node.titleLabel.text = Common.LocalizedStringForKey("重铸");
         node.propertyNode.reload(educationData, _weaponInstanceData, WeaponRecastType.property);
-        node.abilityNode.visible = _weaponInstanceData.skillExist;
-        if (_weaponInstanceData.skillExist)
+        node.abilityNode.visible = _weaponInstanceData.recastSkillData != null;
+        if (node.abilityNode.visible)
         {
             node.abilityNode.reload(educationData, _weaponInstanceData, WeaponRecastType.skill);
         }

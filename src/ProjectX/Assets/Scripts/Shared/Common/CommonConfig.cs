@@ -29,9 +29,9 @@ public static class CommonConfig
     public static bool canShowFPS = false;
 
     /// <summary>
-    /// 是否显示测试工具
+    /// 是否显示测试工具（环境变量 GAME_TEST_TOOL=1 打开，默认关闭）
     /// </summary>
-    public static bool supportTestTool = false;
+    public static bool supportTestTool = System.Environment.GetEnvironmentVariable("GAME_TEST_TOOL") == "1";
 
     /// <summary>
     /// 数据模块是否可用定时器

@@ -152,13 +152,13 @@ namespace LoadingUI
         }
 
         /// <summary>
-        /// 读取每个模块的用户数据，然后登录：新用户注册（重置并重新读取所有模块的数据）
+        /// 读取每个模块的用户数据（重新进入加载场景时先清掉上次的缓存），然后登录：新用户注册（重置并重新读取所有模块的数据）
         /// </summary>
         private void loadUserDatas()
         {
             foreach (var keyValue in ModuleManager.Instance.moduleDatas)
             {
-                keyValue.Value.LoadUserData();
+                keyValue.Value.ReloadUserData();
             }
             //作弊检测的数据不在模块里时单独读取
             if (DataHandler<CheatDataHandler>.Instance.userData == null)
@@ -179,8 +179,6 @@ namespace LoadingUI
         private void loadNetwork()
         {
             NTPManger.Instance.checkSynchronizeTime(0);
-            Global.Instance.ntpHttpObject.initialize();
-            Global.Instance.ntpHttpObject.request();
             Global.Instance.versionHttpObject.request();
             SingletonData<NotificationManager>.Instance.HandleLogin();
             SingletonData<IAPManager>.Instance.Initialize(DataHandler<ShopDataHandler>.Instance.IAPProductConfigs);

@@ -79,15 +79,15 @@ namespace GameEducationUI {
 		}
 
 		/// <summary>
-		/// 第 index 个章节（从 0 开始）的格子
+		/// 列表第 index 格的章节格子（第 0 格是无尽模式，第 n 格是第 n 章）
 		/// </summary>
 		public ChapterCellNode getChapterCellNode(int index)
 		{
-			if (index < 0 || index + 1 >= this.list.numChildren)
+			if (index < 0 || index >= this.list.numChildren)
 			{
 				return null;
 			}
-			return this.list.GetChildAt(index + 1) as ChapterCellNode;
+			return this.list.GetChildAt(index) as ChapterCellNode;
 		}
 
 		/// <summary>

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The game's test tools: a test button only when the setting (GAME_TEST_TOOL=1) is on; its list opens
+    /// the windows its entries name and jumps to a chapter's battle.</summary>
+    public class TestToolTests
+    {
+        static string Entry(int index) => "tap TestNode/adapterNode/list[" + index + "]";
+
+        static List<string> Printouts(string output)
+        {
+            List<string> printouts = new List<string>();
+            foreach (string part in Regex.Split(output, "^(?=GRoot \\(GRoot\\))", RegexOptions.Multiline))
+                if (part.StartsWith("GRoot (GRoot)")) printouts.Add(part);
+            return printouts;
+        }
+
+        [Fact]
+        public void TestButtonOnlyWithTheSetting_ItsEntriesOpenWhatTheyName()
+        {
+            using (PlayerSession s = new PlayerSession())
+            {
+                s.Run("wait 5", "show", "tap userLevelNode/testBtn", "wait 1", "show");
+                Assert.DoesNotContain("[exception]", s.errors);
+                Assert.DoesNotContain("testBtn (GButton)", s.output);
+                Assert.Contains("tap: nothing visible at userLevelNode/testBtn", s.output);
+                Assert.DoesNotContain("(TestWindow)", s.output);
+
+                s.testTool = true;
+                s.Run("wait 5", "tap userLevelNode/testBtn", "wait 1", "show",
+                    Entry(68), "wait 1", "show", Entry(71), "wait 1", "show", Entry(72), "wait 1", "show", Entry(1), "wait 1", "show",
+                    Entry(2), "wait 1", "show", Entry(33), "wait 1", "tap TestAdventureNode/adapterNode/list[0]", "wait 1", "show",
+                    Entry(52), "wait 1", "show");
+                Assert.DoesNotContain("[exception]", s.errors);
+                List<string> shows = Printouts(s.output);
+                Assert.Contains("(TestWindow)", shows[0]);
+                string[] opened = { "(OfflineRewardWindow)", "(RateWindow)", "(RankGetRewardWindow)", "(TestUIWindow)", "(TestBookWindow)",
+                    "(StageAdventureWindow)" };
+                for (int i = 0; i < opened.Length; i++)
+                {
+                    Assert.DoesNotContain(opened[i], shows[i]);
+                    Assert.Contains(opened[i], shows[i + 1]);
+                }
+                // chapter 2's battle, all windows closed
+                Assert.DoesNotContain("(TestWindow)", shows[7]);
+                Assert.Contains("stageLabel (GTextField) \"第1关\"", shows[7]);
+                Assert.Contains("prepareLabel (GTextField) \"点击开始战斗\"", shows[7]);
+            }
+        }
+    }
+}
