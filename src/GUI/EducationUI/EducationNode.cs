@@ -274,7 +274,10 @@ namespace EducationUI
             {
                 bookConfigs.Add(DataHandler<BookDataHandler>.Instance.configRoot.getBookConfig(bookId));
             }
-            showBattleWindow(new AdGameBuffWindow(bookConfigs, mainData.adsDataRoot.getRandomAds(), next));
+            // 随机增益按序列轮换, 记录已出现的次数
+            string adsType = mainData.adsDataRoot.getRandomAds();
+            DataHandler<AdsDataHandler>.Instance.SaveCacheData();
+            showBattleWindow(new AdGameBuffWindow(bookConfigs, adsType, next));
         }
 
         private void checkPrepareBook(Action next)

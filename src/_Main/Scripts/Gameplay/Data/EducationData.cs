@@ -98,6 +98,8 @@ public class EducationData
         }
         checkUnlock();
 
+        // 先取排行榜: 得知本周期, 无尽模式的成绩才按本周期上报
+        requestDataObject.request();
         getRuleObject.request();
         getRewardObject.request();
         _mailGetObject.request();
