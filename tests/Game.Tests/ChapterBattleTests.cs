@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -146,6 +147,26 @@ namespace Game.Tests
                 Assert.Equal("第1关", Battle.Text(show, "stageLabel"));
                 session.Run("wait 5", "show");
                 Assert.Equal("20/30", Battle.Energy(session.output));
+            }
+        }
+
+        [Fact]
+        public void ABattleTaskTakenAtTheCliff_CountsTheFoesKilledInTheStage_AndShowsInTheTaskWindow()
+        {
+            using (PlayerSession session = new PlayerSession())
+            {
+                // the cliff's "清剿山贼" task (kill 10 foes), then chapter 1: the HUD's task counts the kills
+                List<string> commands = new List<string> { "wait 5", "tap taskBtn", "wait 1",
+                    "tap TaskMainNode/adapterNode/mainNode/list[1]/goBtn", "wait 1", "tap btn2", "wait 2",
+                    "tap TaskAdventureMainNode/adapterNode/mainNode/btn1", "wait 2" };
+                commands.AddRange(Battle.Start("ChapterCellNode/goBtn").Skip(1));
+                commands.AddRange(Battle.Punch("left", 30));
+                commands.AddRange(new[] { "tap gameInfoNode/taskBtn", "wait 1", "show" });
+                session.Run(commands.ToArray());
+                Assert.DoesNotContain("[exception]", session.errors);
+                string show = Battle.Shows(session)[0];
+                Assert.Contains("(TaskBattleWindow)", show);
+                Assert.Matches("missionDescLabel \\(GTextField\\) \"击败山贼\\([1-9]/10\\)\"", show);
             }
         }
     }
