@@ -11,7 +11,6 @@
 //   quit             leave
 // Scenes are not written: the table below says what each build index holds.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -51,7 +50,6 @@ static class Program
         }
         bool quit = false;
         Application.quitting += () => quit = true;
-        SceneManager.sceneNames = Array.ConvertAll(Scenes, s => s.name);
         SceneManager.sceneBuilder = BuildScene;
         SceneManager.LoadScene(0);
         EngineLoop.RunFrame(FrameTime);

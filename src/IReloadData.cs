@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 可由字典重新加载的数据
 /// </summary>
 public interface IReloadData
 {
-    void ReloadData(Dictionary<string, object> data);
 }

@@ -16,7 +16,6 @@ namespace GameEducationUI
 
 		public EducationUI.EducationNode educationNode { get; private set; }
 		public EducationData educationData { get; private set; }
-		public GameEducationWindow window { get; private set; }
 
 		public int tabIndex { get; private set; }
 
@@ -94,14 +93,12 @@ namespace GameEducationUI
 		{
 			educationNode = null;
 			educationData = null;
-			window = null;
 		}
 
 		public void Reload(EducationUI.EducationNode educationNode, EducationData educationData, GameEducationWindow window)
 		{
 			this.educationNode = educationNode;
 			this.educationData = educationData;
-			this.window = window;
 
 			userLevelNode.Reload(educationData);
 			taskBtn.reloadData(educationData);

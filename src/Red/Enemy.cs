@@ -50,7 +50,7 @@ public class Enemy : HealthUnit
 
     public virtual bool hasShield
     {
-        get { return enemyData.shieldType != EnemyShieldType.None && enemyData.shield > 0; }
+        get { return enemyData.shieldType != Config.ShieldType.none && enemyData.shield > 0; }
     }
 
     public virtual bool canAttack { get { return !hasShield; } }

@@ -141,7 +141,7 @@ public class ShieldEnemy : Enemy
   
     private void EnemyData_ChangeShieldEvent(double health)
     {
-        if (enemyData.shieldType == EnemyShieldType.None)
+        if (enemyData.shieldType == Config.ShieldType.none)
             return;
 
         shieldCount += 1;

@@ -8,11 +8,11 @@ namespace BUAd
     public static class BUAdSDK
     {
         /// <summary>The app id the SDK was started with (null before Init).</summary>
-        public static string appId { get; private set; }
+        static string _appId;
 
         public static void Init(string appId)
         {
-            BUAdSDK.appId = appId;
+            _appId = appId;
         }
 
         /// <summary>Loads the rewarded video of an ad slot; onLoaded(true) when it is ready to play.</summary>

@@ -8,11 +8,11 @@ namespace MoPubSDK
     public static class MoPub
     {
         /// <summary>The ad unit the SDK was started with (null before InitializeSdk).</summary>
-        public static string adUnitId { get; private set; }
+        static string _adUnitId;
 
         public static void InitializeSdk(string adUnitId)
         {
-            MoPub.adUnitId = adUnitId;
+            _adUnitId = adUnitId;
         }
 
         /// <summary>Loads the rewarded video of an ad unit; onLoaded(true) when it is ready to play.</summary>

@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -30,11 +29,9 @@ namespace BestHTTP
     public enum HTTPRequestStates
     {
         Initial,
-        Queued,
         Processing,
         Finished,
         Error,
-        Aborted,
         ConnectionTimedOut,
         TimedOut,
     }
@@ -101,7 +98,6 @@ namespace BestHTTP
         public int StatusCode { get; private set; }
         public string Message { get; private set; }
         public byte[] Data { get; private set; }
-        public bool IsSuccess => StatusCode >= 200 && StatusCode < 300;
 
         /// <summary>The body as UTF-8 text, a byte-order mark kept (the game's VersionHttp skips it).</summary>
         public string DataAsText => Data == null ? null : Encoding.UTF8.GetString(Data);
@@ -115,8 +111,6 @@ namespace BestHTTP
         internal Task<HTTPResponse> task;
         internal int sentFrame;
         internal Stopwatch sentClock;
-
-        public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, callback) { }
 
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
         {

@@ -7,7 +7,6 @@ public enum LogSeverity
 {
     LogInfo = 0,
     LogWarning = 1,
-    LogError = 2,
 }
 
 public static class BuglyAgent
@@ -17,8 +16,6 @@ public static class BuglyAgent
     static string _appId;
     static string _channel;
     static string _version;
-    static string _user;
-    static long _delay;
 
     public static void ConfigDebugMode(bool enable)
     {
@@ -29,8 +26,6 @@ public static class BuglyAgent
     {
         _channel = channel;
         _version = version;
-        _user = user;
-        _delay = delay;
     }
 
     public static void InitWithAppId(string appId)

@@ -1,8 +1,8 @@
 // Stand-in for DOTween (namespace DG.Tweening), the tween engine: DOTween.To tweens a value through a
-// getter / setter, DOTween.Sequence() lines tweens and callbacks up on a timeline (Append, Join, Insert,
-// AppendCallback, AppendInterval), with eases, delays, loops and OnUpdate / OnComplete callbacks.
+// getter / setter, DOTween.Sequence() lines tweens and callbacks up on a timeline (Append, Join,
+// AppendCallback, AppendInterval), with eases, loops and OnUpdate / OnComplete callbacks.
 // Tweens advance with the frame loop: a DontDestroyOnLoad GameObject holding DOTweenComponent, made at the
-// first tween, moves every playing tween by Time.deltaTime (Time.unscaledDeltaTime after SetUpdate(true)).
+// first tween, moves every playing tween by Time.deltaTime.
 // A tween starts on the frame loop's next update after it is made and reads its start value then.
 using System;
 using System.Collections.Generic;
@@ -21,9 +21,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
-        Linear,
-        InQuad,
         OutQuad,
         InExpo,
     }
@@ -64,11 +61,6 @@ namespace DG.Tweening
             return Make(getter, setter, endValue, duration, (a, b, t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t));
         }
 
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, (a, b, t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t));
-        }
-
         static Tweener Make<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             Tweener<T> t = new Tweener<T>(getter, setter, endValue, duration, lerp);
@@ -82,7 +74,7 @@ namespace DG.Tweening
             int count = 0;
             foreach (Tween t in playing.ToArray())
             {
-                if (t.active && (Equals(t.target, targetOrId) || Equals(t.id, targetOrId)))
+                if (t.active && Equals(t.target, targetOrId))
                 {
                     t.Kill(complete);
                     count++;
@@ -96,7 +88,7 @@ namespace DG.Tweening
             foreach (Tween t in playing.ToArray())
             {
                 if (!t.active || t.owner != null) continue;
-                t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                t.Advance(Time.deltaTime);
             }
             playing.RemoveAll(t => !t.active || t.owner != null);
         }
@@ -114,10 +106,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal bool active = true;
-        internal bool isIndependentUpdate;
         internal Sequence owner;
-        internal float delay;
-        internal float delayElapsed;
         internal int loops = 1;
         internal int completedLoops;
         internal float position;
@@ -126,9 +115,8 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal TweenCallback onUpdate;
         public object target;
-        public object id;
 
-        /// <summary>One loop's length, in seconds, without the delay.</summary>
+        /// <summary>One loop's length, in seconds.</summary>
         internal abstract float LoopDuration { get; }
 
         /// <summary>Puts the tween at this point of one loop (0 .. LoopDuration).</summary>
@@ -137,9 +125,8 @@ namespace DG.Tweening
         /// <summary>Back to the start of a loop (a Sequence re-arms its callbacks).</summary>
         internal virtual void RestartLoop() { }
 
-        public float Duration(bool includeLoops = true)
+        public float Duration()
         {
-            if (!includeLoops) return LoopDuration;
             if (loops < 0) return float.PositiveInfinity;
             return LoopDuration * loops;
         }
@@ -150,26 +137,16 @@ namespace DG.Tweening
             if (complete && !completed)
             {
                 if (loops > 0) completedLoops = loops - 1;
-                delayElapsed = delay;
                 Advance(float.PositiveInfinity);
             }
             active = false;
         }
 
-        public bool IsActive() => active;
-
-        /// <summary>Moves the tween on by dt seconds (its delay first): evaluates it, runs OnUpdate,
+        /// <summary>Moves the tween on by dt seconds: evaluates it, runs OnUpdate,
         /// goes round its loops and runs OnComplete at the end of the last one.</summary>
         internal void Advance(float dt)
         {
             if (!active || completed) return;
-            if (delayElapsed < delay)
-            {
-                float use = Math.Min(dt, delay - delayElapsed);
-                delayElapsed += use;
-                dt -= use;
-                if (delayElapsed < delay) return;
-            }
             started = true;
             float length = LoopDuration;
             position += dt;
@@ -197,18 +174,17 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>A Sequence puts its nested tween at this point of the tween's own timeline (delay and loops included).</summary>
+        /// <summary>A Sequence puts its nested tween at this point of the tween's own timeline (loops included).</summary>
         internal void GotoFromOwner(float time)
         {
             if (completed) return;
-            float advance = time - (delayElapsed + completedLoops * LoopDuration + position);
+            float advance = time - (completedLoops * LoopDuration + position);
             if (advance > 0 || !started) Advance(Math.Max(0, advance));
         }
 
         /// <summary>A Sequence starting a new loop puts its nested tweens back at their start.</summary>
         internal void RewindFromOwner()
         {
-            delayElapsed = 0;
             completedLoops = 0;
             position = 0;
             completed = false;
@@ -298,12 +274,6 @@ namespace DG.Tweening
             AddTween(_lastTweenInsertTime, t);
         }
 
-        internal void InsertTween(float time, Tween t)
-        {
-            _lastTweenInsertTime = time;
-            AddTween(time, t);
-        }
-
         internal void AddInterval(float interval)
         {
             _duration += interval;
@@ -343,19 +313,13 @@ namespace DG.Tweening
     {
         public static Sequence Append(this Sequence s, Tween t) { s.AppendTween(t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { s.JoinTween(t); return s; }
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.InsertTween(atPosition, t); return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.AddCallback(s.LoopDuration, callback); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { s.AddCallback(atPosition, callback); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.AddInterval(interval); return s; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        /// <summary>isIndependentUpdate: the tween runs on real time, not on Time.timeScale's game time.</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tweener { t.ease = ease; return t; }
     }
 
@@ -365,8 +329,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.InExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
                 default: return -t * (t - 2f);
             }

@@ -22,7 +22,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IAppRequestResult : IResult
@@ -38,7 +37,6 @@ namespace Facebook.Unity
     public enum HttpMethod
     {
         GET,
-        POST,
         DELETE,
     }
 
@@ -49,8 +47,6 @@ namespace Facebook.Unity
         /// <summary>The signed-in user's token: no one signs in here, so it stays null.</summary>
         public static AccessToken CurrentAccessToken { get; private set; }
 
-        public string TokenString { get; private set; }
-        public string UserId { get; private set; }
         public IEnumerable<string> Permissions { get; private set; }
     }
 
@@ -70,7 +66,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
-        public AccessToken AccessToken => null;
         public string RequestID => null;
         public IEnumerable<string> To => null;
     }
@@ -82,19 +77,16 @@ namespace Facebook.Unity
         /// <summary>Whether someone is signed in: never, on this machine.</summary>
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
-        /// <summary>App activations the SDK would report to Facebook's analytics (which go nowhere here).</summary>
-        public static int activations { get; private set; }
-
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
             onInitComplete?.Invoke();
         }
 
+        /// <summary>Reports an app activation to Facebook's analytics, which go nowhere from here.</summary>
         public static void ActivateApp()
         {
             CheckInitialized();
-            activations++;
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)

@@ -9,24 +9,17 @@ namespace FairyGUI
     {
         readonly List<string> _pageNames;
         int _selectedIndex;
-        int _previousIndex;
 
         public string name;
-        public GComponent parent { get; internal set; }
-        /// <summary>True while onChanged is being fired.</summary>
-        public bool changing { get; private set; }
 
         public Controller(string name, IEnumerable<string> pageNames)
         {
             this.name = name;
             _pageNames = new List<string>(pageNames);
             _selectedIndex = _pageNames.Count > 0 ? 0 : -1;
-            _previousIndex = -1;
         }
 
         public EventListener onChanged => GetListener("onChanged");
-
-        public int pageCount => _pageNames.Count;
 
         public int selectedIndex
         {
@@ -35,11 +28,8 @@ namespace FairyGUI
             {
                 if (_selectedIndex == value) return;
                 if (value < -1 || value > _pageNames.Count - 1) throw new IndexOutOfRangeException("index out of bounds: " + value);
-                changing = true;
-                _previousIndex = _selectedIndex;
                 _selectedIndex = value;
                 onChanged.Call();
-                changing = false;
             }
         }
 
@@ -55,9 +45,6 @@ namespace FairyGUI
             }
         }
 
-        public int previsousIndex => _previousIndex;
-
-        public string GetPageName(int index) => _pageNames[index];
         public bool HasPage(string aName) => _pageNames.Contains(aName);
 
         public void Dispose() { RemoveEventListeners(); }

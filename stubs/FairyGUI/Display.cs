@@ -84,12 +84,9 @@ namespace FairyGUI
     {
         protected GameObject _wrapTarget;
 
-        public GoWrapper() { }
         public GoWrapper(GameObject go) { SetWrapTarget(go, false); }
 
         protected override bool hasGraphics => false;
-
-        public GameObject wrapTarget => _wrapTarget;
 
         public void SetWrapTarget(GameObject target, bool cloneMaterial)
         {

@@ -1,5 +1,5 @@
 // Stand-in for FairyGUI's event system: EventDispatcher (the owner of named listeners), EventListener
-// (Add/Remove/AddCapture/Set/Clear/Call with the no-argument and the EventContext forms) and EventContext.
+// (Add/Remove/AddCapture/Clear/Call with the no-argument and the EventContext forms) and EventContext.
 // There is no input system: an event happens when something calls its listener (a click is onClick.Call()).
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace FairyGUI
             if (_listeners == null) _listeners = new Dictionary<string, EventListener>();
             if (!_listeners.TryGetValue(type, out EventListener listener))
             {
-                listener = new EventListener(this, type);
+                listener = new EventListener(this);
                 _listeners[type] = listener;
             }
             return listener;
@@ -35,18 +35,13 @@ namespace FairyGUI
     public class EventContext
     {
         internal bool _stopsPropagation;
-        internal bool _defaultPrevented;
 
         /// <summary>The dispatcher whose listener is being called.</summary>
         public EventDispatcher sender { get; internal set; }
-        public string type { get; internal set; }
         public object data;
-
-        public bool isDefaultPrevented => _defaultPrevented;
 
         /// <summary>Events do not bubble here (a listener is called on its own dispatcher only), so stopping is only recorded.</summary>
         public void StopPropagation() { _stopsPropagation = true; }
-        public void PreventDefault() { _defaultPrevented = true; }
     }
 
     public class EventListener
@@ -55,14 +50,11 @@ namespace FairyGUI
         readonly List<Delegate> _captures = new List<Delegate>();
         readonly List<Delegate> _callbacks = new List<Delegate>();
 
-        public EventListener(EventDispatcher owner, string type)
+        public EventListener(EventDispatcher owner)
         {
             _owner = owner;
-            this.type = type;
         }
 
-        public string type { get; }
-        public EventDispatcher owner => _owner;
         public bool isEmpty => _callbacks.Count == 0 && _captures.Count == 0;
 
         public void AddCapture(EventCallback1 callback) { Put(_captures, callback); }
@@ -72,26 +64,21 @@ namespace FairyGUI
         public void Remove(EventCallback1 callback) { _callbacks.Remove(callback); }
         public void Remove(EventCallback0 callback) { _callbacks.Remove(callback); }
 
-        /// <summary>Replaces every callback by this one.</summary>
-        public void Set(EventCallback1 callback) { _callbacks.Clear(); Put(_callbacks, callback); }
-        public void Set(EventCallback0 callback) { _callbacks.Clear(); Put(_callbacks, callback); }
-
         public void Clear()
         {
             _callbacks.Clear();
             _captures.Clear();
         }
 
-        /// <summary>Calls the capture callbacks, then the others, in the order they were added. Returns whether the default was prevented.</summary>
-        public bool Call() => Call(null);
+        /// <summary>Calls the capture callbacks, then the others, in the order they were added.</summary>
+        public void Call() { Call(null); }
 
-        public bool Call(object data)
+        public void Call(object data)
         {
-            if (isEmpty) return false;
-            EventContext context = new EventContext { sender = _owner, type = type, data = data };
+            if (isEmpty) return;
+            EventContext context = new EventContext { sender = _owner, data = data };
             foreach (Delegate d in _captures.ToArray()) Invoke(d, context);
             foreach (Delegate d in _callbacks.ToArray()) Invoke(d, context);
-            return context._defaultPrevented;
         }
 
         static void Put(List<Delegate> list, Delegate callback)

@@ -108,14 +108,6 @@ namespace FairyGUI
             return child;
         }
 
-        public void RemoveChildren() { RemoveChildren(0, -1, false); }
-
-        public void RemoveChildren(int beginIndex, int endIndex, bool dispose)
-        {
-            if (endIndex < 0 || endIndex >= _children.Count) endIndex = _children.Count - 1;
-            for (int i = beginIndex; i <= endIndex; ++i) RemoveChildAt(beginIndex, dispose);
-        }
-
         public GObject GetChildAt(int index)
         {
             if (index < 0 || index >= _children.Count) throw new ArgumentOutOfRangeException(nameof(index), "Invalid child index: " + index + " (" + name + " has " + _children.Count + ")");
@@ -151,7 +143,6 @@ namespace FairyGUI
 
         public void AddController(Controller controller)
         {
-            controller.parent = this;
             Controllers.Add(controller);
         }
 
@@ -165,13 +156,6 @@ namespace FairyGUI
         }
 
         public Transition GetTransitionAt(int index) => Transitions[index];
-
-        public Transition GetTransition(string name)
-        {
-            foreach (Transition t in Transitions)
-                if (t.name == name) return t;
-            return null;
-        }
 
         // ---------------------------------------------------------------- construction
 
@@ -189,7 +173,7 @@ namespace FairyGUI
             foreach (XML e in xml.Elements())
             {
                 if (e.name == "controller") AddController(new Controller(e.GetAttribute("name"), e.GetAttributeArray("pages") ?? new string[0]));
-                else if (e.name == "transition") Transitions.Add(new Transition(this, e));
+                else if (e.name == "transition") Transitions.Add(new Transition(e));
                 else AddChild(packageItem.owner.CreateChild(e));
             }
             ConstructExtension(xml);
@@ -217,8 +201,6 @@ namespace FairyGUI
 
         /// <summary>FairyGUI re-batches the meshes drawn for the component; nothing is drawn here, so there is nothing to redo.</summary>
         public void InvalidateBatchingState() { }
-
-        public void InvalidateBatchingState(bool childrenChanged) { }
 
         internal override void SetOnStage(bool value)
         {

@@ -63,8 +63,6 @@ namespace FairyGUI
 
         public void ReturnToPool(GObject obj) { _pool.ReturnObject(obj); }
 
-        public GObject AddItemFromPool() => AddItemFromPool(null);
-
         public GObject AddItemFromPool(string url)
         {
             GObject obj = GetFromPool(url);
@@ -72,15 +70,7 @@ namespace FairyGUI
             return AddChild(obj);
         }
 
-        public void RemoveChildToPool(GObject child)
-        {
-            RemoveChild(child);
-            ReturnToPool(child);
-        }
-
         public void RemoveChildToPoolAt(int index) { ReturnToPool(RemoveChildAt(index)); }
-
-        public void RemoveChildrenToPool() { RemoveChildrenToPool(0, -1); }
 
         public void RemoveChildrenToPool(int beginIndex, int endIndex)
         {
@@ -134,10 +124,7 @@ namespace FairyGUI
         /// <summary>Makes the list virtual: here every item is held, so this changes nothing in how items are made.</summary>
         public void SetVirtual() { _virtual = true; }
 
-        public bool isVirtual => _virtual;
-
         public int ChildIndexToItemIndex(int index) => index;
-        public int ItemIndexToChildIndex(int index) => index;
 
         // ---------------------------------------------------------------- layout and scrolling
 
@@ -189,7 +176,6 @@ namespace FairyGUI
 
         public ScrollPane(GComponent owner) { _owner = owner; }
 
-        public GComponent owner => _owner;
         /// <summary>Whether dragging scrolls (there is no dragging here; the game switches it off and on).</summary>
         public bool touchEffect { get; set; } = true;
 

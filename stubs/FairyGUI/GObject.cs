@@ -3,7 +3,6 @@
 // when they change, onAddedToStage / onRemovedFromStage when the object joins or leaves GRoot's tree.
 // TransformPoint / TransformRect map between objects' coordinate spaces (offsets, pivot, scale, rotation,
 // scrolling); "global" space is the stage's pixels (GRoot's space times the content scale factor).
-using System;
 using System.Collections.Generic;
 using FairyGUI.Utils;
 using UnityEngine;
@@ -12,8 +11,6 @@ namespace FairyGUI
 {
     public class GObject : EventDispatcher
     {
-        static uint _instanceCounter;
-
         float _x, _y, _width, _height;
         float _scaleX = 1f, _scaleY = 1f;
         float _pivotX, _pivotY;
@@ -26,8 +23,6 @@ namespace FairyGUI
         int _sortingOrder;
         bool _disposed;
 
-        /// <summary>Unique id of this instance.</summary>
-        public string id { get; }
         public string name = string.Empty;
         /// <summary>Free slot for the game's own data.</summary>
         public object data;
@@ -41,7 +36,6 @@ namespace FairyGUI
 
         public GObject()
         {
-            id = "_n" + (_instanceCounter++);
             CreateDisplayObject();
             if (displayObject != null) displayObject.gOwner = this;
         }
@@ -120,7 +114,6 @@ namespace FairyGUI
             _scaleY = hv;
         }
 
-        public Vector2 pivot { get => new Vector2(_pivotX, _pivotY); set => SetPivot(value.x, value.y, _pivotAsAnchor); }
         public float pivotX { get => _pivotX; set => SetPivot(value, _pivotY, _pivotAsAnchor); }
         public float pivotY { get => _pivotY; set => SetPivot(_pivotX, value, _pivotAsAnchor); }
         /// <summary>Whether x/y place the pivot (true) or the top-left corner (false).</summary>
@@ -146,15 +139,13 @@ namespace FairyGUI
 
         public bool touchable { get => _touchable; set => _touchable = value; }
 
-        public bool grayed { get => _grayed; set => _grayed = value; }
-
         /// <summary>Enabled = not grayed and touchable.</summary>
         public bool enabled
         {
             get => !_grayed && _touchable;
             set
             {
-                grayed = !value;
+                _grayed = !value;
                 touchable = value;
             }
         }
@@ -195,9 +186,6 @@ namespace FairyGUI
         // ---------------------------------------------------------------- casts
 
         public GComponent asCom => this as GComponent;
-        public GButton asButton => this as GButton;
-        public GTextField asTextField => this as GTextField;
-        public GList asList => this as GList;
 
         // ---------------------------------------------------------------- coordinates
 
@@ -286,7 +274,6 @@ namespace FairyGUI
         public GTweener TweenMoveY(float endValue, float duration) => GTween.To(this, TweenPropType.Y, new Vector2(_y, 0), new Vector2(endValue, 0), duration);
         public GTweener TweenScale(Vector2 endValue, float duration) => GTween.To(this, TweenPropType.Scale, scale, endValue, duration);
         public GTweener TweenScaleX(float endValue, float duration) => GTween.To(this, TweenPropType.ScaleX, new Vector2(_scaleX, 0), new Vector2(endValue, 0), duration);
-        public GTweener TweenScaleY(float endValue, float duration) => GTween.To(this, TweenPropType.ScaleY, new Vector2(_scaleY, 0), new Vector2(endValue, 0), duration);
         public GTweener TweenResize(Vector2 endValue, float duration) => GTween.To(this, TweenPropType.Size, size, endValue, duration);
         public GTweener TweenFade(float endValue, float duration) => GTween.To(this, TweenPropType.Alpha, new Vector2(_alpha, 0), new Vector2(endValue, 0), duration);
 

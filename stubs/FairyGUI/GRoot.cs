@@ -4,7 +4,6 @@
 // A Window loads its UI sources (IUISource.Load) the first time it is shown, then calls OnInit, then
 // DoShowAnimation (whose default calls OnShown); Hide runs DoHideAnimation (default: HideImmediately);
 // removal from GRoot calls OnHide.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,7 +13,6 @@ namespace FairyGUI
 
     public interface IUISource
     {
-        string fileName { get; set; }
         bool loaded { get; }
         void Load(UILoadCallback callback);
     }
@@ -70,22 +68,12 @@ namespace FairyGUI
             AdjustModalLayer();
         }
 
-        public void HideWindow(Window win) { win.Hide(); }
-
         public void HideWindowImmediately(Window win) { HideWindowImmediately(win, false); }
 
         public void HideWindowImmediately(Window win, bool dispose)
         {
             if (win.parent == this) RemoveChild(win, dispose);
             else if (dispose) win.Dispose();
-            AdjustModalLayer();
-        }
-
-        public void BringToFront(Window win)
-        {
-            int i = numChildren - 1;
-            if (_modalLayer != null && _modalLayer.parent == this && GetChildIndex(_modalLayer) == i) i--;
-            if (GetChildIndex(win) < i) SetChildIndex(win, i);
             AdjustModalLayer();
         }
 
@@ -171,8 +159,6 @@ namespace FairyGUI
         }
 
         public virtual void HideImmediately() { root.HideWindowImmediately(this); }
-
-        public void BringToFront() { root.BringToFront(this); }
 
         /// <summary>Loads the UI sources not yet loaded, then initialises (OnInit) once they all are.</summary>
         public void Init()

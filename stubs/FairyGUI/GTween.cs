@@ -1,18 +1,16 @@
 // Stand-in for FairyGUI's tween engine (GTween / GTweener / EaseType): a GObject's TweenMove, TweenFade,
 // TweenScale, TweenResize... change its value from the start to the end over the duration, in game time,
 // advanced by the frame loop (StageEngine), then call OnComplete.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace FairyGUI
 {
-    public delegate void GTweenCallback();
     public delegate void GTweenCallback1(GTweener tweener);
 
-    public enum EaseType { Linear, QuadOut, QuintOut }
+    public enum EaseType { QuadOut, QuintOut }
 
-    public enum TweenPropType { X, Y, XY, Scale, ScaleX, ScaleY, Size, Alpha }
+    public enum TweenPropType { X, Y, XY, Scale, ScaleX, Size, Alpha }
 
     public static class GTween
     {
@@ -49,8 +47,7 @@ namespace FairyGUI
         float _delay;
         float _elapsed;
         EaseType _ease = EaseType.QuadOut;
-        GTweenCallback _onComplete;
-        GTweenCallback1 _onComplete1;
+        GTweenCallback1 _onComplete;
 
         internal GTweener(GObject target, TweenPropType prop, Vector2 start, Vector2 end, float duration)
         {
@@ -66,8 +63,7 @@ namespace FairyGUI
 
         public GTweener SetDelay(float value) { _delay = value; return this; }
         public GTweener SetEase(EaseType value) { _ease = value; return this; }
-        public GTweener OnComplete(GTweenCallback callback) { _onComplete = callback; return this; }
-        public GTweener OnComplete(GTweenCallback1 callback) { _onComplete1 = callback; return this; }
+        public GTweener OnComplete(GTweenCallback1 callback) { _onComplete = callback; return this; }
 
         public void Kill(bool complete = false)
         {
@@ -101,15 +97,13 @@ namespace FairyGUI
 
         void CallComplete()
         {
-            _onComplete?.Invoke();
-            _onComplete1?.Invoke(this);
+            _onComplete?.Invoke(this);
         }
 
         float Ease(float t)
         {
             switch (_ease)
             {
-                case EaseType.Linear: return t;
                 case EaseType.QuintOut: { float u = 1f - t; return 1f - u * u * u * u * u; }
                 default: return 1f - (1f - t) * (1f - t);
             }
@@ -125,7 +119,6 @@ namespace FairyGUI
                 case TweenPropType.XY: target.xy = v; break;
                 case TweenPropType.Scale: target.SetScale(v.x, v.y); break;
                 case TweenPropType.ScaleX: target.scaleX = v.x; break;
-                case TweenPropType.ScaleY: target.scaleY = v.x; break;
                 case TweenPropType.Size: target.SetSize(v.x, v.y); break;
                 case TweenPropType.Alpha: target.alpha = v.x; break;
             }

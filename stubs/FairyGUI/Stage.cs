@@ -38,7 +38,7 @@ namespace FairyGUI
         }
 
         /// <summary>Whether UI sounds are on (GRoot.EnableSound / DisableSound).</summary>
-        public bool soundEnabled { get; set; } = true;
+        internal bool soundEnabled { get; set; } = true;
 
         /// <summary>The object holding the focus; the former holder gets onFocusOut, the new one onFocusIn.</summary>
         public GObject focus
@@ -147,8 +147,6 @@ namespace FairyGUI
 
         /// <summary>Calls callback every frame until removed.</summary>
         public void AddUpdate(TimerCallback callback) { Add(0, 0, callback); }
-
-        public bool Exists(TimerCallback callback) => _items.TryGetValue(callback, out Anymous_T t) && !t.deleted;
 
         public void Remove(TimerCallback callback)
         {

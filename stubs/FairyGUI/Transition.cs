@@ -24,18 +24,14 @@ namespace FairyGUI
         float _delay;
         float _elapsed;
 
-        public string name { get; }
-        public GComponent owner { get; }
         public bool playing { get; private set; }
         public float timeScale { get; set; } = 1f;
         public bool ignoreEngineTimeScale { get; set; }
         /// <summary>FairyGUI re-batches every frame while playing when set; nothing is drawn here.</summary>
         public bool invalidateBatchingEveryFrame;
 
-        internal Transition(GComponent owner, XML xml)
+        internal Transition(XML xml)
         {
-            this.owner = owner;
-            name = xml.GetAttribute("name");
             _duration = xml.GetAttributeFloat("duration");
             foreach (XML label in xml.Elements("label"))
                 _labels.Add(new KeyValuePair<string, float>(label.GetAttribute("name"), label.GetAttributeFloat("time")));

@@ -12,7 +12,7 @@
 //       <image name="icon"/>              GImage           <graph name="mask"/>                    GGraph
 //       <group name="idGroup"/>           GGroup           <movieclip name="eft"/>                 GMovieClip
 //       <list name="list" defaultItem="ui://qzw832siabcd"/>                                        GList
-//       <button/>, <label/>, <progressbar/> without src: a bare GButton / GLabel / GProgressBar
+//       <button/>, <label/> without src: a bare GButton / GLabel
 //       <component name="adapterNode" src="w63ky"/>         same package: the item id
 //       <component name="okBtn" src="ui://abcd1234xyz"/>    other package: the full url
 //       <transition name="ani" duration="0.5"><label name="hit" time="0.2"/></transition>
@@ -21,7 +21,7 @@
 //   </package>
 //
 // - Items: every top-level element with an id. `extension` of a component is Component (default), Button,
-//   Label, ProgressBar, Slider or ComboBox (the last two make a plain GComponent: no caller needs more).
+//   Label or ProgressBar.
 //   A Button component with mode="Check" is a check button: each click turns its selected state over.
 // - Inside a component, object elements are the children in GetChildAt order, <controller> elements the
 //   controllers in GetControllerAt order, <transition> elements the transitions in GetTransitionAt order
@@ -50,7 +50,7 @@ namespace FairyGUI
         public string name;
         /// <summary>The element's kind: component, image, ...</summary>
         public string type;
-        /// <summary>For components: Component, Button, Label, ProgressBar, Slider or ComboBox.</summary>
+        /// <summary>For components: Component, Button, Label or ProgressBar.</summary>
         public string extension;
         /// <summary>For components: the description.</summary>
         public XML componentData;
@@ -71,9 +71,6 @@ namespace FairyGUI
         public string id { get; private set; }
         public string name { get; private set; }
         public string assetPath { get; private set; }
-
-        /// <summary>The strings source set for translation (kept; texts are not rewritten).</summary>
-        public static XML stringsSource => _stringsSource;
 
         // ---------------------------------------------------------------- packages
 
@@ -241,12 +238,13 @@ namespace FairyGUI
             return child;
         }
 
+        /// <summary>The strings source set for translation (kept; texts are not rewritten).</summary>
         public static void SetStringsSource(XML source) { _stringsSource = source; }
 
         internal static float ParseFloat(string s) => float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 
-    public enum ObjectType { Image, MovieClip, Graph, Loader, Group, Text, RichText, InputText, Component, List, Label, Button, ComboBox, ProgressBar, Slider }
+    public enum ObjectType { Image, MovieClip, Graph, Loader, Group, Text, RichText, InputText, Component, List, Label, Button }
 
     public static class UIObjectFactory
     {
@@ -286,7 +284,6 @@ namespace FairyGUI
                 case ObjectType.List: return new GList();
                 case ObjectType.Label: return new GLabel();
                 case ObjectType.Button: return new GButton();
-                case ObjectType.ProgressBar: return new GProgressBar();
                 default: return new GComponent();
             }
         }
@@ -307,9 +304,6 @@ namespace FairyGUI
                 case "list": return ObjectType.List;
                 case "label": return ObjectType.Label;
                 case "button": return ObjectType.Button;
-                case "progressbar": return ObjectType.ProgressBar;
-                case "slider": return ObjectType.Slider;
-                case "combobox": return ObjectType.ComboBox;
                 default: return ObjectType.Component;
             }
         }

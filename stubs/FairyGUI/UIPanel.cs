@@ -1,8 +1,8 @@
 // Stand-in for FairyGUI's UIPanel (a scene's FairyGUI panel component) and TypingEffect.
-// UIPanel: once packageName and componentName are set, the first read of `ui` or Start adds the package
-// ("UI/" + packageName, unless already added), creates the component, sizes it to GRoot and adds it to GRoot
-// under the windows already shown (a scene's panel is its base layer). Destroying the panel's GameObject
-// (a scene load does) disposes the component.
+// UIPanel: once packageName and componentName are set, Start adds the package ("UI/" + packageName, unless
+// already added), creates the component, sizes it to GRoot and adds it to GRoot under the windows already
+// shown (a scene's panel is its base layer). Destroying the panel's GameObject (a scene load does) disposes
+// the component.
 using UnityEngine;
 
 namespace FairyGUI
@@ -13,27 +13,10 @@ namespace FairyGUI
         public string componentName;
 
         GComponent _ui;
-        bool _created;
-
-        /// <summary>The panel's component (created on first use once both names are set).</summary>
-        public GComponent ui
-        {
-            get
-            {
-                if (!_created) CreateUI();
-                return _ui;
-            }
-        }
 
         void Start()
         {
-            if (!_created) CreateUI();
-        }
-
-        void CreateUI()
-        {
             if (string.IsNullOrEmpty(packageName) || string.IsNullOrEmpty(componentName)) return;
-            _created = true;
             if (UIPackage.GetByName(packageName) == null) UIPackage.AddPackage("UI/" + packageName);
             _ui = UIPackage.CreateObject(packageName, componentName).asCom;
             _ui.MakeFullScreen();

@@ -100,12 +100,8 @@ namespace FairyGUI
         GObject _titleObject;
         GObject _barObject;
         float _barMaxWidth;
-        double _min;
-        double _max = 100;
         double _value = 50;
 
-        public double min { get => _min; set { _min = value; Update(); } }
-        public double max { get => _max; set { _max = value; Update(); } }
         public double value { get => _value; set { _value = value; Update(); } }
 
         internal override void ConstructExtension(XML xml)
@@ -116,10 +112,10 @@ namespace FairyGUI
             Update();
         }
 
-        /// <summary>The title shows the percentage; the bar's width follows the value.</summary>
+        /// <summary>The value is a percentage (of 0 to 100): the title shows it; the bar's width follows it.</summary>
         public void Update()
         {
-            float percent = _max > _min ? (float)Math.Min(Math.Max((_value - _min) / (_max - _min), 0), 1) : 0f;
+            float percent = (float)Math.Min(Math.Max(_value / 100, 0), 1);
             if (_titleObject != null) _titleObject.text = Mathf.RoundToInt(percent * 100) + "%";
             if (_barObject != null) _barObject.width = _barMaxWidth * percent;
         }
@@ -211,7 +207,5 @@ namespace FairyGUI
 
     public class GMovieClip : GObject
     {
-        public bool playing { get; set; } = true;
-        public int frame { get; set; }
     }
 }

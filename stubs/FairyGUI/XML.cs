@@ -1,7 +1,6 @@
 // Stand-in for FairyGUI.Utils.XML (FairyGUI's small XML reader), built on System.Xml: an element with its
 // name, text, attributes (typed getters) and child elements. UIPackage reads package descriptions with it;
 // the generated classes receive their component's element in ConstructFromXML.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using UnityEngine.Purchasing.Security;
 
 namespace UnityEngine.Purchasing
 {
@@ -27,7 +26,6 @@ namespace UnityEngine.Purchasing
 
     public enum AppStore
     {
-        NotSpecified,
         GooglePlay,
     }
 
@@ -126,7 +124,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection
@@ -137,7 +134,6 @@ namespace UnityEngine.Purchasing
 
         public Product[] all => _all;
 
-        public Product WithID(string id) => Array.Find(_all, p => p.definition.id == id);
         public Product WithStoreSpecificID(string id) => Array.Find(_all, p => p.definition.storeSpecificId == id);
     }
 

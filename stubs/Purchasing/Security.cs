@@ -22,8 +22,6 @@ namespace UnityEngine.Purchasing.Security
     public enum GooglePurchaseState
     {
         Purchased = 0,
-        Cancelled = 1,
-        Refunded = 2,
     }
 
     public class GooglePlayReceipt : IPurchaseReceipt
@@ -31,7 +29,6 @@ namespace UnityEngine.Purchasing.Security
         public string productID { get; internal set; }
         public DateTime purchaseDate { get; internal set; }
         public string transactionID { get; internal set; }
-        public string packageName { get; internal set; }
         public string purchaseToken { get; internal set; }
         public GooglePurchaseState purchaseState { get; internal set; }
     }
@@ -106,7 +103,6 @@ namespace UnityEngine.Purchasing.Security
                 {
                     productID = (string)purchase["productId"],
                     transactionID = (string)purchase["orderId"],
-                    packageName = (string)purchase["packageName"],
                     purchaseToken = (string)purchase["purchaseToken"],
                     purchaseDate = DateTimeOffset.FromUnixTimeMilliseconds((long)purchase["purchaseTime"]).UtcDateTime,
                     purchaseState = (GooglePurchaseState)(long)purchase["purchaseState"],

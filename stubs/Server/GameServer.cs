@@ -1,6 +1,7 @@
 // Stand-in for the game's server (namespace GameServerStandIn), which is not rebuilt: a plain HTTP server on
 // System.Net.HttpListener at 127.0.0.1 that answers the endpoints the game calls, from what it was sent. The
-// BestHTTP stand-in sends every request to GAME_SERVER (default http://127.0.0.1:5055), where this server listens.
+// BestHTTP stand-in sends every request to GAME_SERVER; the player starts this server on a free port and sets
+// GAME_SERVER to its address.
 // State is kept in memory for the server's life.
 //
 // Every answer is JSON {"status":0,"message":"ok","data":{...}} (status 1 and a message when the request lacks the
@@ -34,23 +35,18 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
-using UnityEngine;
 
 namespace GameServerStandIn
 {
     public class GameServer
     {
-        public const string DefaultAddress = "http://127.0.0.1:5055";
-
         class Entry
         {
             public string userId;
             public int avatarId;
             public string userName;
-            public int levelStart;
             public int level;
             public int levelTime;
-            public long regTime;
             public long order;
         }
 
@@ -75,9 +71,6 @@ namespace GameServerStandIn
         /// <summary>The server's clock (the machine's, unless a test sets another).</summary>
         public Func<DateTimeOffset> clock = () => DateTimeOffset.UtcNow;
 
-        /// <summary>A server on GAME_SERVER's port (or 5055).</summary>
-        public GameServer() : this(PortOf(Environment.GetEnvironmentVariable("GAME_SERVER"))) { }
-
         /// <summary>A server on this port; 0 takes a free one.</summary>
         public GameServer(int port)
         {
@@ -95,12 +88,6 @@ namespace GameServerStandIn
 
         /// <summary>The address it serves, e.g. http://127.0.0.1:5055 (what GAME_SERVER should hold).</summary>
         public string url => "http://127.0.0.1:" + port;
-
-        static int PortOf(string address)
-        {
-            Uri uri = new Uri(string.IsNullOrEmpty(address) ? DefaultAddress : address);
-            return uri.Port;
-        }
 
         public void Start()
         {
@@ -341,12 +328,10 @@ namespace GameServerStandIn
             }
             e.avatarId = Int(d, "user_avatar_id");
             e.userName = Str(d, "user_name");
-            e.regTime = Convert.ToInt64(d.GetValueOrDefault("reg_time") ?? 0L);
             if (level > e.level || (level == e.level && levelTime < e.levelTime))
             {
                 e.level = level;
                 e.levelTime = levelTime;
-                e.levelStart = Int(d, "level_start");
                 e.order = ++_reports;
             }
         }

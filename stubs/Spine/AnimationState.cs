@@ -78,8 +78,6 @@ namespace Spine
 
         public TrackEntry GetCurrent(int trackIndex) => _tracks.TryGetValue(trackIndex, out TrackEntry e) ? e : null;
 
-        public void ClearTracks() { _tracks.Clear(); }
-
         /// <summary>Moves every track on by delta seconds (times the state's and the entry's TimeScale) and fires the
         /// events and completions passed on the way, in time order.</summary>
         public void Update(float delta)

@@ -131,7 +131,6 @@ namespace Spine.Unity
         public SaWrapper wrapper;
 
         public Spine.AnimationState AnimationState => Validate() ? _state : null;
-        public Spine.AnimationState state => AnimationState;
 
         public override void Initialize(bool overwrite)
         {

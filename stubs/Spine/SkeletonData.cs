@@ -97,7 +97,6 @@ namespace Spine
 
         public Animation FindAnimation(string animationName) => animations.Find(a => a.Name == animationName);
         public BoneData FindBone(string boneName) => bones.Find(b => b.Name == boneName);
-        public SlotData FindSlot(string slotName) => slots.Find(s => s.Name == slotName);
         public EventData FindEvent(string eventName) => events.Find(e => e.Name == eventName);
     }
 
@@ -173,7 +172,7 @@ namespace Spine
         internal Slot(SlotData data) { Data = data; AttachmentName = data.AttachmentName; }
         public SlotData Data { get; private set; }
         /// <summary>The name of the attachment the slot shows, or null when it shows none.</summary>
-        public string AttachmentName { get; internal set; }
+        internal string AttachmentName { get; set; }
     }
 
     /// <summary>One instance of a skeleton: its bones' current positions, its slots' attachments and its colour's alpha.</summary>

@@ -10,15 +10,10 @@ namespace UTNotifications
     public class ReceivedNotification
     {
         public readonly int id;
-
-        public ReceivedNotification(int id)
-        {
-            this.id = id;
-        }
     }
 
     /// <summary>A notification waiting to be shown.</summary>
-    public class ScheduledNotification
+    class ScheduledNotification
     {
         public int id;
         public string title;
@@ -45,6 +40,7 @@ namespace UTNotifications
         readonly Dictionary<int, ScheduledNotification> _scheduled = new Dictionary<int, ScheduledNotification>();
         bool _initialized;
         bool _enabled = true;
+        int _badge;
 
         /// <summary>Raised when a push provider hands out a registration id (no provider here).</summary>
         public event Action<string, string> OnSendRegistrationId;
@@ -52,11 +48,6 @@ namespace UTNotifications
         public event Action<ReceivedNotification> OnNotificationClicked;
         /// <summary>Raised when notifications arrive while the game runs (none is shown here).</summary>
         public event Action<IList<ReceivedNotification>> OnNotificationsReceived;
-
-        /// <summary>What is scheduled, by id.</summary>
-        public IReadOnlyDictionary<int, ScheduledNotification> Scheduled => _scheduled;
-
-        public int Badge { get; private set; }
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId, bool incrementalId)
         {
@@ -76,7 +67,7 @@ namespace UTNotifications
 
         public void SetBadge(int badgeNumber)
         {
-            Badge = badgeNumber;
+            _badge = badgeNumber;
         }
 
         public void ScheduleNotification(int triggerInSeconds, string title, string text, int id,

@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         readonly byte[] _bytes;
 
-        public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
         public TextAsset(byte[] bytes) { _bytes = bytes; }
 
         public byte[] bytes => _bytes;
@@ -92,7 +91,6 @@ namespace UnityEngine
     /// <summary>A sound asset. Sound is not played on this machine; the clip knows its name.</summary>
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public static class Resources
@@ -113,8 +111,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-        public static Object Load(string path) => Load(path, typeof(TextAsset));
 
         public static Object Load(string path, Type type)
         {
@@ -157,7 +153,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") =>
             Prefs.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         public static void SetString(string key, string value) { Prefs[key] = JsonSerializer.SerializeToElement(value); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
 
         public static void Save()
         {

@@ -2,7 +2,6 @@
 // player program), Time, Application, Screen (a portrait phone screen), SystemInfo, Input and Debug
 // (prints to the console's error stream, so that standard output carries the player's answers).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 
@@ -59,21 +58,15 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, tvOS = 31
+        OSXPlayer = 1, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WSAPlayerX86 = 18, WSAPlayerX64 = 19,
+        WSAPlayerARM = 20, tvOS = 31
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Handheld }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     public static class Application
     {
@@ -83,7 +76,6 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "com.standin.game";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
         public static string dataPath => AppContext.BaseDirectory;
 
         /// <summary>The save folder; the player program sets it to a folder it makes.</summary>
@@ -106,7 +98,7 @@ namespace UnityEngine
                 CultureInfo c = CultureInfo.CurrentUICulture;
                 if (c.TwoLetterISOLanguageName == "zh")
                     return c.Name.Contains("Hant") || c.Name.EndsWith("TW") || c.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-                return Enum.TryParse(c.EnglishName.Split(' ')[0], out SystemLanguage l) ? l : SystemLanguage.English;
+                return SystemLanguage.English;
             }
         }
 
@@ -127,9 +119,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 440f;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
 
     public static class SystemInfo
@@ -164,7 +154,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("[warning] ", message); }
         public static void LogError(object message) { Write("[error] ", message, true); }
         public static void LogException(Exception e) { Write("[exception] ", e, true); }
@@ -176,10 +165,8 @@ namespace UnityEngine
     /// <summary>The device's Java bridge: this machine is no Android device, so every call fails as it does off Android.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM (" + className + ")"); }
         protected AndroidJavaObject() { }
         public T Call<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM"); }
-        public void Call(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM"); }
         public T GetStatic<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM"); }
         public T CallStatic<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM"); }
         public void Dispose() { }

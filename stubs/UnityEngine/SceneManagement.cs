@@ -8,21 +8,17 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         public Scene(int buildIndex) { this.buildIndex = buildIndex; }
 
         public int buildIndex { get; }
-        public string name => SceneManager.sceneNames != null && buildIndex >= 0 && buildIndex < SceneManager.sceneNames.Length ? SceneManager.sceneNames[buildIndex] : null;
-        public bool isLoaded => SceneManager.GetActiveScene().buildIndex == buildIndex;
     }
 
     public static class SceneManager
     {
-        /// <summary>The player's table: build index → scene name.</summary>
-        public static string[] sceneNames;
         /// <summary>The player's table: makes the objects that the scene of a build index holds.</summary>
         public static Action<int> sceneBuilder;
 
@@ -36,8 +32,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => _active;
 
         public static void LoadScene(int sceneBuildIndex) { _pending = sceneBuildIndex; }
-
-        public static void LoadScene(string sceneName) { LoadScene(Array.IndexOf(sceneNames, sceneName)); }
 
         internal static void ApplyPendingLoad()
         {
@@ -58,7 +52,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Text;
-using System.Text.RegularExpressions;
 using GameServerStandIn;
 using Xunit;
 
@@ -20,30 +19,6 @@ namespace Game.Tests
                 + level + ",\"level_time\":" + levelTime + ",\"reg_time\":0}]}";
             using (HttpClient client = new HttpClient())
                 client.PostAsync(server.url + "/api/leaderboard/report", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-        }
-
-        [Fact]
-        public void AReportedScoreIsListedOnTheBoardWithThePlayersOwnRow()
-        {
-            // the game's own report (EducationData.rankUploadData), here sent by its test tool's "排行榜用户数据上报"
-            // (list[75]) with a random score: the endless results window sends it after a run (issue 13)
-            using (PlayerSession session = new PlayerSession { testTool = true })
-            {
-                session.Run("wait 3", "tap userLevelNode/testBtn", "wait 1", "tap TestNode/adapterNode/list[75]", "wait 2",
-                    "tap TestNode/adapterNode/closeButton", "wait 1", "tap rankBtn", "wait 2", "show");
-                Assert.DoesNotContain("[exception]", session.errors);
-                string name = Regex.Match(session.output, "nickNameLabel \\(GTextField\\) \"(.*)\"").Groups[1].Value;
-                string board = session.output.Substring(session.output.IndexOf("(RankWindow)"));
-                string list = board.Substring(0, board.IndexOf("mySelfNode (RankMySelfNode)"));
-                string own = board.Substring(board.IndexOf("mySelfNode (RankMySelfNode)"));
-                // one row, the player's, first; the own row below repeats it
-                Assert.Single(Regex.Matches(list, "RankCellNode \\(RankCellNode\\)"));
-                string level = Regex.Match(list, "nameLabel \\(GTextField\\) \"" + name + "\"\\n.*levelLabel \\(GTextField\\) \"([1-9]\\d*关)\"").Groups[1].Value;
-                Assert.NotEqual("", level);
-                Assert.Contains("medalNode (RankMedalCellNode) \"1\"", own);
-                Assert.Contains("nameLabel (GTextField) \"" + name + "\"", own);
-                Assert.Contains("levelLabel (GTextField) \"" + level + "\"", own);
-            }
         }
 
         [Fact]

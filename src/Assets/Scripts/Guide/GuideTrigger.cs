@@ -10,11 +10,6 @@ public class GuideTrigger
     //本次检测的结果
     public bool Triggered;
 
-    public GuideTrigger()
-    {
-
-    }
-
     public void Init(GuideConfig guideConfig)
     {
         this.GuideConfig = guideConfig;

@@ -4,13 +4,13 @@ public interface IPopupWindow
 {
     GComponent MainNode { get; }
 
-    bool HasBackgroundAlphaChannel { get; set; }
+    bool HasBackgroundAlphaChannel { get; }
 
-    string ResourceName { get; set; }
+    string ResourceName { get; }
 
-    float BackgroundAlpha { get; set; }
+    float BackgroundAlpha { get; }
 
-    bool OnShowWindow { get; set; }
+    bool OnShowWindow { get; }
 
     void reloadTopResource();
 }

@@ -3,5 +3,4 @@ public enum WindowAniType
     Normal = 0,
     Small = 1,
     Middle = 2,
-    Full = 3,
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace GameHTTP
 {
@@ -100,17 +98,7 @@ namespace GameHTTP
         // 相同内容的请求有相同的md5, 服务器回应时带回该md5
         private string CreateMd5key()
         {
-            string content = module + "." + action + ":" + JsonParse.SerializeObject(Params);
-            using (MD5 md5 = MD5.Create())
-            {
-                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(content));
-                StringBuilder builder = new StringBuilder();
-                foreach (byte b in hash)
-                {
-                    builder.Append(b.ToString("x2"));
-                }
-                return builder.ToString();
-            }
+            return StringConvert.MD5(module + "." + action + ":" + JsonParse.SerializeObject(Params));
         }
 
         internal void RequestSuccess(HTTPMessage response)

@@ -5,13 +5,11 @@ using System.Collections.Generic;
 /// </summary>
 public class UnitStackObject
 {
-    public UnitStackConfig config { get; private set; }
     public List<Unit> stack { get; private set; }
     public int count { get; set; }
 
     public UnitStackObject(UnitStackConfig config)
     {
-        this.config = config;
         stack = new List<Unit>();
         count = 0;
     }

@@ -9,7 +9,6 @@ using UnityEngine;
 
 public enum HeroBookSkill1003Status
 {
-    None,
     Prepare,
     PrepareOver,
     Stay,

@@ -9,7 +9,6 @@ using UnityEngine;
 
 public enum HeroBookSkill1004Status
 {
-    None,
     Prepare,
     PrepareOver,
     StayPrepare,

@@ -1,5 +1,4 @@
 public enum GlobalSceneType
 {
-    SceneTypeNone = 0,
     SceneTypeEdu = 1,
 }

@@ -29,7 +29,7 @@ public class FoeBasicConfig : NSConfigObject
         base.initialize(parameters);
         this.category = DictionaryConvert.intValue(parameters, "category", 0);
         this.target = DictionaryConvert.intValue(parameters, "target", 0);
-        this.className = DictionaryConvert.stringValue(parameters, "class", "Foe");
+        this.className = DictionaryConvert.stringValue(parameters, "class", "NormalEnemy");
         this.character = DictionaryConvert.intValue(parameters, "character", 0);
         this.size = DictionaryConvert.vector2ListValue(parameters, "size");
         this.health = DictionaryConvert.doubleValue(parameters, "health", 0);

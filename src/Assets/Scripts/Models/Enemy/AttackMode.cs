@@ -3,7 +3,6 @@
 /// </summary>
 public class AttackMode
 {
-    public const int None = 0;
     public const int Melee = 1;
     public const int Shooter = 2;
     public const int MeleeObstacle = 3;

@@ -3,6 +3,5 @@
 /// </summary>
 public enum BulletSource
 {
-    None = 0,
     Book = 1
 }

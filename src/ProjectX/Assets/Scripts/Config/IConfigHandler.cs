@@ -3,13 +3,7 @@
 /// </summary>
 public interface IConfigHandler
 {
-    bool configLoaded { get; set; }
-
-    bool loadAsync { get; set; }
-
     void LoadConfig();
 
     void ChangeLanguage();
-
-    void RemoveDelegate();
 }

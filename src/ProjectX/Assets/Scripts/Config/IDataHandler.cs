@@ -3,10 +3,6 @@
 /// </summary>
 public interface IDataHandler
 {
-    string tableName { get; }
-
-    void LoadUserData();
-
     void ReloadUserData();
 
     void ReloadUserDataByPrefix();
@@ -14,10 +10,6 @@ public interface IDataHandler
     void ReloadConfigByPrefix();
 
     void ClearGameDataByPrefix();
-
-    void SaveCacheData();
-
-    void CleanCacheData();
 
     void DropDB();
 

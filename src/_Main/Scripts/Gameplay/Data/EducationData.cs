@@ -163,8 +163,8 @@ public class EducationData
     public double getTotalGoodEvil { get { return getResourceCount(ResourceData.ResourceGoodEvil); } }
     public double getTotalContribution { get { return getResourceCount(ResourceData.ResourceContribution); } }
     public double getTotalHonor { get { return getResourceCount(ResourceData.ResourceHonor); } }
-    public double getTotalKey1 { get { return getResourceCount((int)EducationDataHandler.OBJECT_TYPE.resourceKey1); } }
-    public double getTotalKey2 { get { return getResourceCount((int)EducationDataHandler.OBJECT_TYPE.resourceKey2); } }
+    public double getTotalKey1 { get { return getResourceCount(ResourceData.ResourceKey1); } }
+    public double getTotalKey2 { get { return getResourceCount(ResourceData.ResourceKey2); } }
     public double getTotalCoahuilite { get { return getResourceCount(ResourceData.ResourceCoahuilite); } }
 
     private double getResourceCount(int id)
@@ -193,8 +193,8 @@ public class EducationData
     public double addHonor(double count) { return changeResource(ResourceData.ResourceHonor, count); }
     public double addContribution(double count) { return changeResource(ResourceData.ResourceContribution, count); }
     public double addCoahuilite(double count) { return changeResource(ResourceData.ResourceCoahuilite, count); }
-    public double addKey1(double count) { return changeResource((int)EducationDataHandler.OBJECT_TYPE.resourceKey1, count); }
-    public double addKey2(double count) { return changeResource((int)EducationDataHandler.OBJECT_TYPE.resourceKey2, count); }
+    public double addKey1(double count) { return changeResource(ResourceData.ResourceKey1, count); }
+    public double addKey2(double count) { return changeResource(ResourceData.ResourceKey2, count); }
 
     public bool checkGoldEnough(double cost) { return getTotalGold >= cost; }
     public bool checkHonorEnough(double cost) { return getTotalHonor >= cost; }
@@ -1036,7 +1036,7 @@ public class EducationData
         {
             ObjectConfig config = cost.ObjectConfig;
             if (config.Type == ObjectDataHandler.ObjectTypeResource
-                && (config.Fid == (int)EducationDataHandler.OBJECT_TYPE.resourceKey1 || config.Fid == (int)EducationDataHandler.OBJECT_TYPE.resourceKey2)
+                && (config.Fid == ResourceData.ResourceKey1 || config.Fid == ResourceData.ResourceKey2)
                 && checkObjectEnough(cost))
             {
                 return true;
@@ -1057,7 +1057,7 @@ public class EducationData
             {
                 continue;
             }
-            if (cost.ObjectConfig.Fid != (int)EducationDataHandler.OBJECT_TYPE.resourceGem)
+            if (cost.ObjectConfig.Fid != ResourceData.ResourceGem)
             {
                 return cost;
             }

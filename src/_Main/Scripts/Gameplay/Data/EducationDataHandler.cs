@@ -5,8 +5,8 @@ public class EducationDataHandler
 {
     public enum OBJECT_TYPE
     {
-        resourceGem = 2,
-        resourceKey1 = 8,
-        resourceKey2 = 9,
+        resourceGem = ResourceData.ResourceGem,
+        resourceKey1 = ResourceData.ResourceKey1,
+        resourceKey2 = ResourceData.ResourceKey2,
     }
 }

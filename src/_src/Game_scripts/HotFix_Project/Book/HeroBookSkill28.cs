@@ -6,7 +6,6 @@ using UnityEngine;
 
 public enum HeroBookSkill28Status
 {
-    None,
     Prepare,
     PrepareOver,
     Stay,

@@ -6,7 +6,6 @@ using UnityEngine;
 
 public enum HeroBookSkill29Status
 {
-    None,
     Prepare,
     PrepareOver,
     Stay,

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public enum HeroBookSkill19Status
 {
-    None,
     Prepare,
     PrepareOver,
     Stay,

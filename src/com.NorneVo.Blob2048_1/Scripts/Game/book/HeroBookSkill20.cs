@@ -5,7 +5,6 @@ using UnityEngine;
 
 public enum HeroBookSkill20Status
 {
-    None,
     Prepare,
     PrepareOver,
     Stay,

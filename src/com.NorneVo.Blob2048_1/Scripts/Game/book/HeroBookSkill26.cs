@@ -3,7 +3,6 @@ using Spine.Unity;
 
 public enum HeroBookSkill26Status
 {
-    None,
     Stay,
     Cooldown
 }

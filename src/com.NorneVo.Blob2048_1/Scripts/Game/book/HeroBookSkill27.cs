@@ -3,7 +3,6 @@ using UnityEngine;
 
 public enum HeroBookSkill27Status
 {
-    None,
     Prepare,
     Stay,
     Cooldown

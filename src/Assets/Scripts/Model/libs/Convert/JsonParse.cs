@@ -16,11 +16,7 @@ public static class JsonParse
 
     public static T DeserializeObject<T>(string json)
     {
-        if (typeof(T) == typeof(object) || typeof(T) == typeof(Dictionary<string, object>) || typeof(T) == typeof(List<object>))
-        {
-            return (T)Parse(json);
-        }
-        return JsonConvert.DeserializeObject<T>(json);
+        return (T)Parse(json);
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// 列表取值、复制与随机选取
@@ -115,26 +114,5 @@ public static class ListConvert
     public static T getRandomOneByWeightRemove<T>(this List<T> list) where T : NSWeightObject
     {
         return getRandomOneByWeight(list, true);
-    }
-
-    /// <summary>
-    /// 以逗号连接
-    /// </summary>
-    public static string ToCommaSeparateList<T>(this List<T> list)
-    {
-        if (list == null)
-        {
-            return string.Empty;
-        }
-        StringBuilder builder = new StringBuilder();
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (i > 0)
-            {
-                builder.Append(',');
-            }
-            builder.Append(ObjectConvert.toString(list[i], string.Empty));
-        }
-        return builder.ToString();
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace GameLib.NotificationCenter
 {
@@ -105,10 +104,6 @@ namespace GameLib.NotificationCenter
             if (name == null || !_observers.TryGetValue(name, out list))
             {
                 return;
-            }
-            if (log)
-            {
-                Debug.Log("NotificationCenter.Post " + name);
             }
             NotificationMessage message = new NotificationMessage(name, source, userInfo);
             foreach (Observer observer in list.ToArray())

@@ -32,22 +32,11 @@ namespace AdGameBuffUI
 			Awake();
 		}
 
-		public override void Dispose()
-		{
-			OnDestroy();
-
-			base.Dispose();
-		}
-
 		private void Awake()
 		{
 			_accList = new List<WeaponIconNode>();
 			_accList.Add(this.weaponIcon1 as WeaponIconNode);
 			_accList.Add(this.weaponIcon2 as WeaponIconNode);
-		}
-
-		private void OnDestroy()
-		{
 		}
 
 		public void Reload(BookConfig bookConfig, HeroData heroData)

@@ -17,8 +17,6 @@ public class AccConfigRoot
     /// </summary>
     public Dictionary<int, AccConfig> configs { get; private set; }
 
-    public AccConfigRoot() { }
-
     public AccConfigRoot(Dictionary<string, object> parameters)
     {
         categorys = DictionaryConvert.objectDictValueByDict<AccCategoryConfig>(parameters, "category");
@@ -28,10 +26,5 @@ public class AccConfigRoot
         {
             pair.Value.reloadCategory(categorys);
         }
-    }
-
-    public AccConfig getConfig(int id)
-    {
-        return DictionaryConvert.objectValue(configs, id, (AccConfig)null);
     }
 }

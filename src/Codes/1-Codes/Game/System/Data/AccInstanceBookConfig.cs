@@ -7,8 +7,6 @@ public class AccInstanceBookConfig : NSObject
 {
     public int bookId { get; private set; }
 
-    public int additionIndex { get; private set; }
-
     /// <summary>
     /// base: 基础值在范围内的比例, extra: 每级成长
     /// </summary>
@@ -23,7 +21,6 @@ public class AccInstanceBookConfig : NSObject
     {
         base.initialize(parameters);
         bookId = DictionaryConvert.intValue(parameters, "bookId", 0);
-        additionIndex = DictionaryConvert.intValue(parameters, "additionIndex", 0);
         effect = new UnitBaseConfig(parameters, UnitCalculate.EffectAddMultiply);
     }
 

@@ -11,11 +11,8 @@ namespace RankUI
 		public FairyGUI.GTextField levelLabel;
 		public const string URL = "ui://jm7eqeh8odhye";
 
-		public RankRequestResultPeopleObject peopleObject { get; private set; }
-
 		public void reload(RankRequestResultPeopleObject peopleObject)
 		{
-			this.peopleObject = peopleObject;
 			medalNode.status.selectedIndex = Mathf.Clamp(peopleObject.no, 1, 4) - 1;
 			medalNode.title = peopleObject.no.ToString();
 			(avatarNode as CommonUI.AvatarNode).reload(peopleObject.userAvatarId);

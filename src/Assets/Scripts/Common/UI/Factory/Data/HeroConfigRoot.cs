@@ -7,8 +7,6 @@ public class HeroConfigRoot
 {
 	public Dictionary<int, HeroConfig> heroConfigs { get; private set; }
 
-	public HeroConfigRoot () { }
-
 	public HeroConfigRoot (Dictionary<string, object> config)
 	{
 		this.heroConfigs = DictionaryConvert.objectDictValueByDict<HeroConfig> (config, "config");

@@ -1,7 +1,6 @@
 // 广告播放状态
 public enum AdsPlayStatus
 {
-    None = 0,
     Show = 1,       // 播放中
     Rewarded = 2,   // 看完, 发放奖励
     Rejected = 3,   // 未看完

@@ -11,12 +11,8 @@ public class SkillInterval
     public EducationData mainData { get { return mainNode.mainData; } }
     public UnitManager unitMgr { get { return mainNode.unitMgr; } }
 
-    //技能开始(或重置)后经过的时间
-    public float elapsed { get; private set; }
-
     public virtual void initialize(Dictionary<string, object> parameters)
     {
-        elapsed = 0;
     }
 
     /// <summary>
@@ -24,7 +20,6 @@ public class SkillInterval
     /// </summary>
     public virtual void resetElapsed(Dictionary<string, object> parameters)
     {
-        elapsed = 0;
     }
 
     public virtual void startWithUnit(Unit unit)
@@ -34,7 +29,6 @@ public class SkillInterval
 
     public virtual void update(float dt)
     {
-        elapsed += dt;
     }
 
     public virtual void stop()
