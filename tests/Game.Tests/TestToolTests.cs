@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The game's test tools: a test button only when the setting (GAME_TEST_TOOL=1) is on; its list opens
-    /// the windows its entries name and jumps to a chapter's battle.</summary>
+    /// the windows its entries name, asks the server's time, and jumps to a chapter's battle.</summary>
     public class TestToolTests
     {
         static string Entry(int index) => "tap TestNode/adapterNode/list[" + index + "]";
@@ -30,11 +30,13 @@ namespace Game.Tests
                 Assert.DoesNotContain("(TestWindow)", s.output);
 
                 s.testTool = true;
-                s.Run("wait 5", "tap userLevelNode/testBtn", "wait 1", "show",
+                s.Run("wait 5", "tap userLevelNode/testBtn", "wait 1", "show", Entry(79), "wait 3",
                     Entry(68), "wait 1", "show", Entry(71), "wait 1", "show", Entry(72), "wait 1", "show", Entry(1), "wait 1", "show",
                     Entry(2), "wait 1", "show", Entry(33), "wait 1", "tap TestAdventureNode/adapterNode/list[0]", "wait 1", "show",
                     Entry(52), "wait 1", "show");
                 Assert.DoesNotContain("[exception]", s.errors);
+                // NTP测试: the server's time asked for 100 times, one after another, and the summary logged
+                Assert.Matches("count:100, total:[0-9.]+, average:", s.errors);
                 List<string> shows = Printouts(s.output);
                 Assert.Contains("(TestWindow)", shows[0]);
                 string[] opened = { "(OfflineRewardWindow)", "(RateWindow)", "(RankGetRewardWindow)", "(TestUIWindow)", "(TestBookWindow)",

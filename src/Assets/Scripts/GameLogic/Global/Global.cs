@@ -280,6 +280,7 @@ public class Global
             NetworkLoadingHandler(msg);
         });
         ntpHttpObject = new NTPHttpObject();
+        ntpHttpObject.initialize();
         ntpHttpObject.requestSuccEvent += NtpHttpObject_RequestSuccEvent;
         ntpHttpObject.requestFailEvent += NtpHttpObject_RequestFailEvent;
 
