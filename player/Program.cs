@@ -35,6 +35,9 @@ static class Program
     {
         Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_SAVE") ?? Path.Combine(Environment.CurrentDirectory, "save");
         Debug.logEnabled = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
+        // the engine's random numbers: seeded anew at each start, or by GAME_SEED so that a session replays the same
+        string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+        if (seed != null) UnityEngine.Random.InitState(int.Parse(seed, CultureInfo.InvariantCulture));
         // The world's clock runs ahead of the machine's by the game time that `wait` has run: the server stand-in keeps
         // to it, and the save folder keeps how far ahead it is, so that a save never sees time go back after a restart.
         string clockFile = Path.Combine(Application.persistentDataPath, "clock-ahead");

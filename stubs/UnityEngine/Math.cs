@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's math value types (Vector2, Vector3, Color, Rect, Mathf).
+// Stand-in for UnityEngine's math value types (Vector2, Vector3, Color, Rect, Mathf) and Random.
 using System;
 
 namespace UnityEngine
@@ -116,5 +116,14 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+    }
+
+    /// <summary>The engine's random numbers: seeded anew at each start, unless InitState sets the seed.</summary>
+    public static class Random
+    {
+        static System.Random generator = new System.Random();
+
+        public static void InitState(int seed) => generator = new System.Random(seed);
+        public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
     }
 }

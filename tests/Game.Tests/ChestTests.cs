@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -97,6 +99,31 @@ namespace Game.Tests
                 s.Run(ChestTab("tap ChestExchangeNode/infoBtn", "wait 1", "show"));
                 Assert.Equal("key", s.Page("openBtn", "status"));
                 Assert.Equal("宝箱掉落一栏", ShownText.Text(ShownText.Window(s.output, "ChestRuleWindow"), "titleLabel"));
+            }
+        }
+
+        [Fact]
+        public void EachStartDrawsAnew_TheFreeChestOnCopiesOfOneSaveGivesOtherRewards()
+        {
+            using (PlayerSession original = new PlayerSession())
+            {
+                original.Run("wait 3");
+                List<string> rewards = new List<string>();
+                for (int i = 0; i < 3; i++)
+                {
+                    // no seed given: the engine draws a new one at each start
+                    using (PlayerSession copy = new PlayerSession { seed = null })
+                    {
+                        Directory.CreateDirectory(copy.saveFolder);
+                        foreach (string file in Directory.GetFiles(original.saveFolder))
+                            File.Copy(file, Path.Combine(copy.saveFolder, Path.GetFileName(file)));
+                        copy.Run(ChestTab("tap ChestCellNode", "wait 3", "show", "tap btn", "wait 1", "show"));
+                        Assert.DoesNotContain("[exception]", copy.errors);
+                        rewards.Add(string.Join("", ShownText.Printouts(copy.output).Select(show => ShownText.Window(show, "ChestOpenRewardWindow"))));
+                    }
+                }
+                Assert.All(rewards, reward => Assert.Contains("rewardNode", reward));
+                Assert.NotEqual(1, rewards.Distinct().Count());
             }
         }
 

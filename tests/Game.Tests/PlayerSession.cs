@@ -19,6 +19,10 @@ namespace Game.Tests
         /// <summary>The game's test tools (GAME_TEST_TOOL=1): off unless a test turns them on.</summary>
         public bool testTool;
 
+        /// <summary>The seed of the engine's random numbers (GAME_SEED): fixed, so that a session replays the same (this one
+        /// seeds the game's own generator with 20190101, the draws the tests were written against); null: new draws each start.</summary>
+        public string seed = "1584977427";
+
         /// <summary>What the player printed on standard output.</summary>
         public string output { get; private set; }
 
@@ -41,6 +45,8 @@ namespace Game.Tests
             start.Environment.Remove("GAME_LOG");
             start.Environment.Remove("GAME_TEST_TOOL");
             if (testTool) start.Environment["GAME_TEST_TOOL"] = "1";
+            start.Environment.Remove("GAME_SEED");
+            if (seed != null) start.Environment["GAME_SEED"] = seed;
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

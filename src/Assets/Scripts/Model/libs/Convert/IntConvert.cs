@@ -4,9 +4,9 @@
 public static class IntConvert
 {
     /// <summary>
-    /// 游戏共用的随机数发生器，种子固定：同一会话重放时结果相同
+    /// 游戏共用的随机数发生器，种子取自引擎的随机数：每次启动重新播种
     /// </summary>
-    internal static readonly System.Random random = new System.Random(20190101);
+    internal static readonly System.Random random = new System.Random(UnityEngine.Random.Range(int.MinValue, int.MaxValue));
 
     /// <summary>
     /// 随机下标 [0, count)，count 不大于 0 时为 0
