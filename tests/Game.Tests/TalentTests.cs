@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The talent tab: the default martial art (talents) upgraded, martial arts learnt.</summary>
+    /// <summary>The talent tab: the default martial art (talents) upgraded, martial arts learnt and kept.</summary>
     public class TalentTests
     {
         const string Upgrade = "tap TablentLearnNode/upgradeNode/upgradeBtn";
@@ -47,7 +47,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MartialArtLearntAndItsUpgradeWaitsForTheUserLevel()
+        public void MartialArtLearnt_KeptAfterARestart_ItsUpgradeWaitsForTheUserLevel()
         {
             using (PlayerSession s = new PlayerSession())
             {
@@ -62,6 +62,12 @@ namespace Game.Tests
                 Assert.Equal("1K", Gold(s.output));
                 // 金刚掌 stays locked until its chapter is passed
                 Assert.Matches("TablentCellNode \\(TablentCellNode\\) \\[status=lock\\]\\n.*\\n.*\\n.*\\n.*\"金刚掌\"\\n.*\"等级.0/10\"", s.output);
+
+                // kept after a restart: the art's level and what it adds to the hero
+                s.Run("wait 5", "tap tabBtn2", "wait 1", "show");
+                Assert.Matches("\"太极拳\"\\n.*\"等级.1/10\"", s.output);
+                Assert.Contains("攻击+[color=#00FFFF]4[/color]", s.output);
+                Assert.Contains("血量上限+[color=#00FFFF]20[/color]", s.output);
             }
         }
     }

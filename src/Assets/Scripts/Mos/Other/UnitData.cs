@@ -84,9 +84,14 @@ public abstract class UnitData<T> where T : UnitConfig
         reloadDataByData(parameters, configs[DictionaryConvert.intValue(parameters, "id")]);
     }
 
+    /// <summary>
+    /// 缓存数据：每个对象一份，随toCacheData原地更新（上层按加载时的引用保存）
+    /// </summary>
+    readonly Dictionary<string, object> cacheData = new Dictionary<string, object>();
+
     public virtual Dictionary<string, object> toCacheData()
     {
-        Dictionary<string, object> data = new Dictionary<string, object>();
+        Dictionary<string, object> data = cacheData;
         data["id"] = id;
         foreach (KeyValuePair<string, UnitValueData> pair in values)
         {
