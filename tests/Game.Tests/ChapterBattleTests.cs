@@ -108,6 +108,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARepeatWinPaysTheRepeatReward_TheSameEachTime()
+        {
+            using (PlayerSession session = new PlayerSession())
+            {
+                List<string> commands = new List<string>();
+                for (int i = 0; i < 3; i++)
+                {
+                    commands.AddRange(Battle.WinChapterOne());
+                    commands.AddRange(new[] { "show", "tap backBtn", "wait 3" });
+                }
+                session.Run(commands.ToArray());
+                Assert.DoesNotContain("[exception]", session.errors);
+                // chapter 1's gold: over 100 + the kills 4, and reward 101's 300 the first time, reward 102's 100 after
+                List<string> gold = Battle.Shows(session).Select(show => show.Substring(show.IndexOf("(GameResultsWindow)")))
+                    .Select(results => Battle.Text(results.Substring(results.LastIndexOf("GameResultsRewardCellNode")), "countLabel")).ToList();
+                Assert.Equal(new List<string> { "+404", "+204", "+204" }, gold);
+            }
+        }
+
+        [Fact]
         public void TheGoButtonRefusesAChapterWhenEnergyIsShort()
         {
             using (PlayerSession session = new PlayerSession())

@@ -8,6 +8,6 @@ public static class RepeatedFieldConvert
 {
     public static List<T> toList<T>(this RepeatedField<T> field)
     {
-        return field == null ? new List<T>() : new List<T>(field);
+        return field == null ? new List<T>() : new List<T>(field.Clone());
     }
 }
