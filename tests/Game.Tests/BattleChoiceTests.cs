@@ -222,6 +222,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAdventureSeen_IsNotOfferedAgainAfterARestart()
+        {
+            using (PlayerSession session = new PlayerSession())
+            {
+                // chapter 1 to its adventure (pool 1: the old man or the dice), twice, the game started anew in between
+                List<string> commands = new List<string>(Battle.Start("ChapterCellNode/goBtn"));
+                commands.AddRange(Battle.Punch("left", 30));
+                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 1" });
+                commands.AddRange(Battle.Punch("left", 45));
+                commands.AddRange(Battle.Punch("right", 30));
+                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 2", "tap adBtn", "wait 2", "show" });
+                session.Run(commands.ToArray());
+                string first = ShownText.Text(ShownText.Window(session.output, "StageAdventureWindow"), "descLabel");
+                session.Run(commands.ToArray());
+                Assert.DoesNotContain("[exception]", session.errors);
+                string second = ShownText.Text(ShownText.Window(session.output, "StageAdventureWindow"), "descLabel");
+                Assert.Equal(new[] { "赌坊老板邀你押大小。", "路边一位老者受了伤，正向你求助。" }, new[] { first, second }.OrderBy(t => t, System.StringComparer.Ordinal).ToArray());
+                // the pool counts both: its round is over, so it starts again
+                JsonNode pool = SaveFile.Read(session, "stageAdventure")["main"]["1"];
+                Assert.Equal(2, (int)pool["selectIndex"]);
+                Assert.Empty(pool["adventures"].AsArray());
+            }
+        }
+
+        [Fact]
+        public void TheDiceOfTheBet_LieOnTheCallsSideWhenWon_OnTheOtherWhenLost()
+        {
+            using (PlayerSession session = new PlayerSession { testTool = true })
+            {
+                // the test tools' adventure list: the bet (1-2) opened again and again (each window on the last), the first choice each time
+                List<string> commands = new List<string> { "wait 5", "tap userLevelNode/testBtn", "wait 1", "tap TestNode/adapterNode/list[33]", "wait 1" };
+                for (int i = 0; i < 3; i++)
+                    commands.AddRange(new[] { "tap TestAdventureNode/adapterNode/list[1]", "wait 1", "show", "tap btn1", "wait 1", "show" });
+                session.Run(commands.ToArray());
+                Assert.DoesNotContain("[exception]", session.errors);
+                List<string> shows = ShownText.Printouts(session.output);
+                List<bool> outcomes = new List<bool>();
+                for (int i = 0; i < shows.Count; i += 2)
+                {
+                    string call = ShownText.TextUnder(ShownText.Window(shows[i], "StageAdventureWindow"), "btn1", "titleLabel");
+                    Match dice = Regex.Match(ShownText.Text(ShownText.Window(shows[i + 1], "StageAdventureWindow"), "descLabel"), "^骰子点数：(\\d)、(\\d)、(\\d)，你(赢了！|输了。)$");
+                    int sum = int.Parse(dice.Groups[1].Value) + int.Parse(dice.Groups[2].Value) + int.Parse(dice.Groups[3].Value);
+                    bool won = dice.Groups[4].Value == "赢了！";
+                    // 11 to 18 is big, 3 to 10 small
+                    Assert.Equal(won, (sum <= 10) == (call == "押小"));
+                    outcomes.Add(won);
+                }
+                Assert.Contains(true, outcomes);
+                Assert.Contains(false, outcomes);
+            }
+        }
+
+        [Fact]
         public void TheDiceBet_IsWonWhenTheDiceMatchTheCall_AndItsRewardChangesTheHero()
         {
             using (PlayerSession session = new PlayerSession())

@@ -80,10 +80,10 @@ public class StageAdventureDataHandler : DataHandler<StageAdventureDataHandler>
 
     public void cacheUserData(string key, Dictionary<int, StageAdventurePoolData> cds)
     {
-        List<object> items = new List<object>();
+        Dictionary<string, object> items = new Dictionary<string, object>();
         foreach (var item in cds)
         {
-            items.Add(item.Value.toCacheData());
+            items[item.Key.ToString()] = item.Value.toCacheData();
         }
         _userData[key] = items;
     }

@@ -95,8 +95,8 @@ public sealed partial class StageAdventureDialogueConfig : pb::IMessage<StageAdv
 
         var count = 3;
         diceValues.Clear();
-        var maxSum = big ? 18 : 10;
-        var minSum = big ? 11 : 3;
+        var maxSum = big == Right ? 18 : 10;
+        var minSum = big == Right ? 11 : 3;
         for (var i = 0; i < count; i++)
         {
             var diceValue = Mathf.Min(Mathf.Max(minSum - (count - i - 1) * 6, IntConvert.toCCRandomIndex(6) + 1), maxSum - (count - i - 1));
