@@ -142,6 +142,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScoreWhoseReportFailed_ReachesTheBoardAtTheNextStartWithTheServerUp()
+        {
+            GameServer server = new GameServer(0);
+            server.Start();
+            try
+            {
+                using (PlayerSession session = new PlayerSession { server = server.url })
+                {
+                    PassChapterOne(session);
+                    // a run (stage 1 cleared) while the game's server is unreachable: its report fails and stays pending
+                    session.server = "http://127.0.0.1:9";
+                    List<string> commands = new List<string> { "wait 3" };
+                    commands.AddRange(StartRun);
+                    // the third book: with either of the first two the hero outlasts these foes
+                    commands[commands.IndexOf("tap list[0]")] = "tap list[2]";
+                    commands.AddRange(Battle.Punch("left", 17));
+                    commands.AddRange(new[] { "wait 650", "tap backBtn", "wait 3" });
+                    session.Run(commands.ToArray());
+                    Assert.True((bool)SaveFile.Read(session, "rank")["rank"]["uploadData"]["update"]);
+
+                    session.server = server.url;
+                    session.Run("wait 3", "tap rankBtn", "wait 2", "show");
+                    Assert.DoesNotContain("[exception]", session.errors);
+                    string own = session.output.Substring(session.output.IndexOf("mySelfNode (RankMySelfNode)"));
+                    Assert.Equal("1关", ShownText.Text(own, "levelLabel"));
+                    Assert.False((bool)SaveFile.Read(session, "rank")["rank"]["uploadData"]["update"]);
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void OnlyABetterScoreIsReported_AWorseRunKeepsTheWeeksBest()
         {
             // one server for both runs, as the game's server keeps the board between sessions

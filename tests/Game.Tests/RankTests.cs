@@ -110,6 +110,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASeasonRewardClaimedWhileTheServerIsDown_IsAcknowledgedAtTheNextStart()
+        {
+            GameServer server = new GameServer(0);
+            server.Start();
+            try
+            {
+                using (PlayerSession session = new PlayerSession { server = server.url })
+                {
+                    session.Run("wait 2");
+                    string userId = (string)SaveFile.Read(session, "userBase")["userId"];
+                    server.clock = () => DateTimeOffset.UtcNow.AddDays(-7);
+                    Report(server, userId, "练武奇才", 12, 300);
+                    server.clock = () => DateTimeOffset.UtcNow;
+                    session.Run("wait 3");
+                    // claimed (the test tools' 排行榜 opens the reward window) while the server is unreachable
+                    session.server = "http://127.0.0.1:9";
+                    session.testTool = true;
+                    session.Run("wait 3", "tap userLevelNode/testBtn", "wait 1", "tap TestNode/adapterNode/list[72]", "wait 1", "tap mainNode/btn", "wait 1");
+                    Assert.Equal(50, (double)SaveFile.Read(session, "resource")["main"]["4"]["count"]);
+                    Assert.True((bool)SaveFile.Read(session, "rank")["rank"]["getReward"]["needUpload"]);
+
+                    session.server = server.url;
+                    session.testTool = false;
+                    session.Run("wait 3");
+                    Assert.DoesNotContain("[exception]", session.errors);
+                    Assert.False((bool)SaveFile.Read(session, "rank")["rank"]["getReward"]["needUpload"]);
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void WithoutTheServerTheNetworkErrorShows()
         {
             using (PlayerSession session = new PlayerSession { server = "http://127.0.0.1:9" })

@@ -1603,6 +1603,16 @@ public class EducationData
         rankDataRoot.uploadData.changePeriod(resultObj.period);
         rankDataRoot.requestData.updateLevel(resultObj.currentLevel, resultObj.currentLevelTime, resultObj.currentNo);
         DataHandler<RankDataHandler>.Instance.SaveCacheData();
+        // 服务器可达：未上报成功的成绩、未告知服务器的赛季奖励领取重新发送
+        RankUploadData uploadData = rankDataRoot.uploadData;
+        if (uploadData.update)
+        {
+            uploadDataObject.request(uploadData.levelStart, uploadData.level, uploadData.levelTime);
+        }
+        if (rankDataRoot.getReward.needUpload)
+        {
+            _claimRewardObject.request(rankDataRoot.getReward.period);
+        }
     }
 
     /// <summary>
