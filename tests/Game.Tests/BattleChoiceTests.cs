@@ -197,7 +197,7 @@ namespace Game.Tests
                 commands.AddRange(Battle.Punch("left", 45));
                 commands.AddRange(Battle.Punch("right", 30));
                 commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 2", "tap adBtn", "wait 2", "show",
-                    "tap btn1", "wait 1", "show", "tap btn5", "wait 1", "show", "tap pauseBtn", "wait 1", "tap exitBtn", "wait 1", "tap confirmButton", "wait 2", "show" });
+                    "tap btn1", "wait 1", "show", "tap btn5", "wait 1", "show", "tap pauseBtn", "wait 1", "tap exitBtn", "wait 1", "tap confirmButton", "wait 2", "show", "tap userNode/infoBtn", "wait 1", "show" });
                 session.Run(commands.ToArray());
                 Assert.DoesNotContain("[exception]", session.errors);
                 List<string> shows = ShownText.Printouts(session.output);
@@ -207,17 +207,24 @@ namespace Game.Tests
                 Assert.Contains("(StageAdventureNode) [status=normal]", adventure);
                 Assert.Equal("路边一位老者受了伤，正向你求助。", ShownText.Text(adventure, "descLabel"));
                 Assert.Equal(new List<string> { "出手相助", "讨教功夫", "离开" }, ShownText.Texts(adventure, "titleLabel").Skip(1).Take(3).ToList());
-                // the first choice: a bag of gold (stageAdventureReward 1: 100 or 200), or double it with the ad
+                // the first choice, a good deed: good/evil +10 (reward 42) and a bag of gold (stageAdventureReward 1: 100 or 200),
+                // or both doubled with the ad
                 adventure = ShownText.Window(shows[1], "StageAdventureWindow");
                 Assert.Contains("(StageAdventureNode) [status=reward]", adventure);
                 Assert.Equal("老者赠你一袋金币。", ShownText.Text(adventure, "descLabel"));
-                int gold = int.Parse(ShownText.TextUnder(adventure, "StageAdventureRewardNode", "countLabel"));
+                Assert.Equal(new List<string> { "善恶值", "金币" }, ShownText.Texts(adventure, "titleLabel").Skip(1).Take(2).ToList());
+                List<string> counts = ShownText.Texts(adventure, "countLabel");
+                Assert.Equal("10", counts[0]);
+                int gold = int.Parse(counts[1]);
                 Assert.Contains(gold, new[] { 100, 200 });
                 Assert.Equal("双倍领取", ShownText.Text(adventure, "btn5"));
-                // the ad watched: back in the battle; the gold stays even when the battle is quit
+                // the ad watched: back in the battle; the rewards stay even when the battle is quit
                 Assert.Null(ShownText.Window(shows[2], "StageAdventureWindow"));
                 Assert.Equal("第3关", ShownText.Text(shows[2], "stageLabel"));
                 Assert.Equal(ObjectConvert.toMPString(1000 + 2 * gold, 999), Battle.Gold(shows[3]));
+                // the profile's good/evil value and its info window: 20 is 正道 (goodevil.json)
+                Assert.Equal("20", ShownText.Text(shows[3], "goodevilLabel"));
+                Assert.Equal("正道", ShownText.Text(ShownText.Window(shows[4], "GoodEvilInfoWindow"), "titleLabel"));
             }
         }
 

@@ -42,6 +42,8 @@ namespace Game.Tests
                 Assert.Contains("\"已学组合技\"", pause);
                 Assert.Equal(HealthLabels(shows[0]), HealthLabels(shows[1]));
                 Assert.Contains("(BookInfoWindow)", shows[2]);
+                // the book's effect at its level (object.bytes Desc), under its name
+                Assert.Equal("攻击有几率吸取5生命", ShownText.Text(ShownText.Window(shows[2], "BookInfoWindow"), "rateLabel"));
                 Assert.Contains("(ComboWindow)", shows[3]);
                 // resumed: the fight goes on
                 Assert.DoesNotContain("(GamePauseWindow)", shows[4]);

@@ -142,6 +142,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheAdventuresEvilChoice_TurnsTheGoodEvilValueToTheEvilSide()
+        {
+            using (PlayerSession session = new PlayerSession())
+            {
+                PassChapterOne(session);
+                // stages 1 to 3 as the run above plays them, then endless.json's adventure (pool 2): the purse snatched
+                List<string> commands = new List<string> { "wait 3" };
+                commands.AddRange(StartRun);
+                commands.AddRange(Battle.Punch("left", 54));
+                commands.AddRange(Battle.Punch("right", 14));
+                commands.AddRange(new[] { "tap adBtn", "wait 1", "tap list[0]", "wait 0.3", "tap list[2]", "wait 0.3", "tap btn", "wait 3" });
+                commands.AddRange(Battle.Punch("right", 16));
+                commands.AddRange(Battle.Punch("left", 19));
+                commands.AddRange(Battle.Punch("right", 19));
+                commands.AddRange(new[] { "tap btn2", "wait 1", "show", "tap btn4", "wait 1", "tap pauseBtn", "wait 1", "tap exitBtn", "wait 1",
+                    "tap confirmButton", "wait 2", "tap userNode/infoBtn", "wait 1", "show" });
+                session.Run(commands.ToArray());
+                Assert.DoesNotContain("[exception]", session.errors);
+                List<string> shows = ShownText.Printouts(session.output);
+                string adventure = ShownText.Window(shows[0], "StageAdventureWindow");
+                Assert.Equal("你抢走了商人的钱袋。", ShownText.Text(adventure, "descLabel"));
+                Assert.Equal(new List<string> { "100", "-10" }, ShownText.Texts(adventure, "countLabel"));
+                // good/evil below 0 is 邪道 (goodevil.json)
+                Assert.Equal("-10", ShownText.Text(shows[1], "goodevilLabel"));
+                Assert.Equal("邪道", ShownText.Text(ShownText.Window(shows[1], "GoodEvilInfoWindow"), "titleLabel"));
+            }
+        }
+
+        [Fact]
         public void AScoreWhoseReportFailed_ReachesTheBoardAtTheNextStartWithTheServerUp()
         {
             GameServer server = new GameServer(0);

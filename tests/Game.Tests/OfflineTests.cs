@@ -1,4 +1,5 @@
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -21,19 +22,22 @@ namespace Game.Tests
             {
                 session.Run("wait 2");
                 SetAway(session, 3 * 3600);
-                // offline.json: 10 gold (chapter 1's reward) for each 60 s away, twice that after the ad
+                // offline.json: 1 gold (chapter 1's reward) for each second away, as the window's rate says; twice that after the ad
                 session.Run("wait 2", "tap offlineBtn", "wait 1", "show", "tap getBtn", "wait 1", "show");
                 Assert.DoesNotContain("[exception]", session.errors);
-                Assert.Matches("timeLabel \\(GTextField\\) \"挂机时间 03:00:\\d\\d\"", session.output);
-                Assert.Contains("countLabel (GTextField) \"X1800\"", session.output);
+                Assert.Matches("timeLabel \\(GTextField\\) \"挂机时间 03:00:0\\d\"", session.output);
+                Assert.Contains("countLabel (GTextField) \"+1/秒\"", session.output);
+                int away = int.Parse(Regex.Match(session.output, "timeLabel \\(GTextField\\) \"挂机时间 03:00:0(\\d)\"").Groups[1].Value) + 3 * 3600;
+                Assert.Contains("countLabel (GTextField) \"X" + away + "\"", session.output);
                 Assert.Contains("(GetRewardWindow)", session.output);
-                Assert.Contains("countLabel (GTextField) \"X3.6K\"", session.output);
-                Assert.Equal(1000 + 3600, (double)SaveFile.Read(session, "resource")["main"]["1"]["count"]);
+                // claimed a moment later than shown: up to a second more
+                double gold = (double)SaveFile.Read(session, "resource")["main"]["1"]["count"];
+                Assert.InRange(gold, 1000 + 2 * away, 1000 + 2 * (away + 1));
 
                 // claimed: the time starts again, and the button gives nothing more
                 session.Run("wait 2", "tap offlineBtn", "wait 1", "tap getBtn", "wait 1", "show");
                 Assert.DoesNotContain("(GetRewardWindow)", session.output);
-                Assert.Equal(1000 + 3600, (double)SaveFile.Read(session, "resource")["main"]["1"]["count"]);
+                Assert.Equal(gold, (double)SaveFile.Read(session, "resource")["main"]["1"]["count"]);
             }
         }
 
@@ -46,9 +50,9 @@ namespace Game.Tests
                 SetAway(session, 20 * 3600);
                 session.Run("wait 2", "tap offlineBtn", "wait 1", "show");
                 Assert.DoesNotContain("[exception]", session.errors);
-                // offline.json maxTime 28800 s: 8 hours, 480 times 10 gold
+                // offline.json maxTime 28800 s: 8 hours, 1 gold a second
                 Assert.Contains("timeLabel (GTextField) \"挂机时间 08:00:00\"", session.output);
-                Assert.Contains("countLabel (GTextField) \"X4800\"", session.output);
+                Assert.Contains("countLabel (GTextField) \"X28800\"", session.output);
             }
         }
     }

@@ -178,7 +178,8 @@ public class EducationData
     private double changeResource(int id, double count)
     {
         ResourceData resourceData = DataHandler<ResourceDataHandler>.Instance.GetCacheData(id);
-        resourceData.ReloadCount(Math.Max(0, resourceData.count + count));
+        // 善恶值可为负(邪道)，其他资源不低于0
+        resourceData.ReloadCount(id == ResourceData.ResourceGoodEvil ? resourceData.count + count : Math.Max(0, resourceData.count + count));
         DataHandler<ResourceDataHandler>.Instance.SaveCacheData();
         if (changeResourceEvent != null)
         {
@@ -316,7 +317,7 @@ public class EducationData
     /// </summary>
     public void claimReward(ObjectKeyCount reward, string reason)
     {
-        if (reward == null || reward.Count <= 0)
+        if (reward == null || reward.Count == 0)
         {
             return;
         }
