@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -60,6 +61,10 @@ namespace Game.Tests
         public static string Gold(string show) => Text(show.Substring(show.IndexOf("goldNode")), "countLabel");
 
         public static string Energy(string show) => Text(show.Substring(show.IndexOf("energyNode")), "countLabel");
+
+        /// <summary>The pages of the chapter tab's cells in a printout (locked, current, passed), chapter 1 first.</summary>
+        public static List<string> ChapterPages(string show) =>
+            Regex.Matches(show, "ChapterCellNode \\(ChapterCellNode\\) \\[page=([a-z]+)\\]").Select(m => m.Groups[1].Value).ToList();
     }
 
     public class ChapterBattleTests
@@ -95,15 +100,53 @@ namespace Game.Tests
                 Assert.Equal("25/30", Battle.Energy(shows[4]));
                 Assert.Equal(ObjectConvert.toMPString(1000 + double.Parse(goldReward.Substring(1)), 999), Battle.Gold(shows[4]));
                 Assert.Equal("章节进度 3/3", Battle.Text(shows[4].Substring(shows[4].IndexOf("\"少林寺\"")), "titleLabel1"));
-                Assert.Contains("ChapterCellNode (ChapterCellNode) [page=locked]", shows[0]);
-                Assert.Contains("ChapterCellNode (ChapterCellNode) [page=passed]", shows[4]);
-                Assert.Contains("ChapterCellNode (ChapterCellNode) [page=current]", shows[4]);
-                Assert.DoesNotContain("ChapterCellNode (ChapterCellNode) [page=locked]", shows[4]);
+                Assert.Equal(new[] { "current", "locked" }, Battle.ChapterPages(shows[0]).Take(2));
+                Assert.Equal(new[] { "passed", "current", "locked" }, Battle.ChapterPages(shows[4]).Take(3));
 
                 session.Run("wait 5", "show");
                 Assert.DoesNotContain("[exception]", session.errors);
                 Assert.Equal(Battle.Gold(shows[4]), Battle.Gold(session.output));
                 Assert.Equal("25/30", Battle.Energy(session.output));
+            }
+        }
+
+        /// <summary>The save moved on to a chapter, as a win of the one before leaves it (chapterId: the chapter come to).</summary>
+        static void ComeToChapter(PlayerSession session, int chapterId)
+        {
+            JsonNode chapter = SaveFile.Read(session, "chapter");
+            chapter["chapterId"] = chapterId;
+            SaveFile.Write(session, "chapter", chapter);
+        }
+
+        [Fact]
+        public void ChapterThreeOpensOnceChapterTwoIsPassed_ThenItsGoButtonStartsItsBattle()
+        {
+            using (PlayerSession session = new PlayerSession())
+            {
+                // at chapter 2: chapter 3's cell (the list's fourth, after the endless cell) is locked, its go button refused
+                session.Run("wait 3");
+                ComeToChapter(session, 2);
+                session.Run("wait 5", "tap tabBtn3", "wait 2", "show", "tap ChapterNode/list[3]/goBtn", "show");
+                Assert.DoesNotContain("[exception]", session.errors);
+                string[] shows = Battle.Shows(session);
+                Assert.Equal(new[] { "passed", "current", "locked" }, Battle.ChapterPages(shows[0]).Take(3));
+                Match locked = Regex.Match(shows[0], "lockLabel \\(GTextField\\) \"([^\"]*)\"\\s+titleLabel \\(GTextField\\) \"峨眉山\"");
+                Assert.Equal("通过武当山节解锁", locked.Groups[1].Value);
+                Assert.Equal("通过武当山节解锁", ShownText.TextUnder(shows[1], "NoticeInformationNode", "titleLabel"));
+                Assert.Equal("30/30", Battle.Energy(shows[1]));
+
+                // chapter 2 passed: chapter 3 is the current one, and its go button starts its battle
+                ComeToChapter(session, 3);
+                session.Run("wait 5", "tap tabBtn3", "wait 2", "show", "tap ChapterNode/list[3]/goBtn", "wait 3", "show", "tap startBtn",
+                    "wait 5", "tap adBtn", "wait 2", "tap getBtn", "wait 1", "tap getBtn", "wait 2", "tap adBtn", "wait 3", "show");
+                Assert.DoesNotContain("[exception]", session.errors);
+                shows = Battle.Shows(session);
+                Assert.Equal(new[] { "passed", "passed", "current", "locked" }, Battle.ChapterPages(shows[0]).Take(4));
+                Assert.Equal("章节进度 0/3", Battle.Text(shows[0].Substring(shows[0].IndexOf("\"峨眉山\"")), "titleLabel1"));
+                Assert.DoesNotContain("(GameEducationWindow)", shows[1]);
+                Assert.Equal("峨眉山在此，岂容你撒野！", Battle.Text(shows[1], "dialogLabel"));   // chapter 3's own dialogue
+                Assert.Equal("第1关", Battle.Text(shows[1], "stageLabel"));
+                Assert.Contains("EnemyNode (EnemyNode)", shows[2]);                            // its first stage's foes come
             }
         }
 

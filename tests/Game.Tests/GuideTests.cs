@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -242,6 +243,62 @@ namespace Game.Tests
                 Assert.True(Pointing(shows[2]));                              // unlocked: at its equip button
                 Assert.Contains("(WeaponEquipSlotNode) [status=YES]", shows[3]);     // equipped
                 Assert.Null(GuideLayer(shows[4]));
+            }
+        }
+
+        /// <summary>Chapter 3 from the chapter tab, lost: the pre-battle picks taken, then the hero stands until he falls.</summary>
+        static readonly string[] LoseChapterThree =
+        {
+            "tap ChapterNode/list[3]/goBtn", "wait 3", "tap startBtn", "wait 5", "tap adBtn", "wait 2", "tap getBtn", "wait 1", "tap getBtn",
+            "wait 2", "tap adBtn", "wait 60",
+        };
+
+        [Fact]
+        public void LosingChapterThreeAgain_BringsTheWeaponGuideAtTheThirdLoss_AndTheTryAgainGuideAtTheFourth()
+        {
+            using (PlayerSession s = new PlayerSession())
+            {
+                // a save come to chapter 3 (chapter 2 passed) whose other guides are done; its 10 chips of weapon 3 can unlock it
+                s.Run("wait 3");
+                JsonNode chapter = SaveFile.Read(s, "chapter");
+                chapter["chapterId"] = 3;
+                SaveFile.Write(s, "chapter", chapter);
+                JsonNode guides = SaveFile.Read(s, "guide");
+                foreach (KeyValuePair<string, JsonNode> guide in guides.AsObject())
+                    if (guide.Key != "13" && guide.Key != "16") guide.Value["complete"] = true;
+                SaveFile.Write(s, "guide", guides);
+
+                s.Run(Then(new[] { "wait 3" }, LoseChapterThree, new[] { "show", "tap backBtn", "wait 3" }, LoseChapterThree,
+                    new[] { "show", "tap backBtn", "wait 3" }, LoseChapterThree, new[] { "show", "tap touchGuideNode", "wait 2", "show",
+                    "tap backBtn", "wait 2", "show", "tap tabBtn4", "wait 2", "show", "tap touchGuideNode", "wait 2", "show",
+                    "tap touchGuideNode", "wait 2", "show", "tap tabBtn3", "wait 2" }, LoseChapterThree, new[] { "show",
+                    "tap touchGuideNode", "wait 2", "show", "tap backBtn", "wait 2", "show", "tap touchGuideNode", "wait 2", "show",
+                    "tap touchGuideNode", "wait 2", "show" }));
+                Assert.DoesNotContain("[exception]", s.errors);
+                List<string> shows = Printouts(s.output);
+                // the first two losses: no guide
+                Assert.Contains("(GameResultsWindow)", shows[0]);
+                Assert.Null(GuideLayer(shows[0]));
+                Assert.Null(GuideLayer(shows[1]));
+                // the third: the weapon guide (13), from the results' back button to the weapon tab and the weapon to unlock
+                Assert.Contains("(GameResultsWindow)", shows[2]);
+                Assert.Contains("武器", Dialogue(shows[2]));
+                Assert.True(Pointing(shows[3]));                              // at the back button
+                Assert.True(Pointing(shows[4]));                              // at the weapon tab
+                Assert.DoesNotContain("(GameResultsWindow)", shows[4]);
+                Assert.NotNull(Dialogue(shows[5]));
+                Assert.True(Pointing(shows[6]));                              // at the weapon that can be unlocked
+                Assert.Null(GuideLayer(shows[7]));
+                // the fourth: the try-again guide (16), from the back button to the chapter tab
+                Assert.Contains("(GameResultsWindow)", shows[8]);
+                string again = Dialogue(shows[8]);
+                Assert.NotNull(again);
+                Assert.NotEqual(Dialogue(shows[2]), again);
+                Assert.True(Pointing(shows[9]));                              // at the back button
+                Assert.DoesNotContain("(GameResultsWindow)", shows[10]);
+                Assert.NotNull(Dialogue(shows[10]));
+                Assert.True(Pointing(shows[11]));                             // at a chapter's go button
+                Assert.Null(GuideLayer(shows[12]));
             }
         }
 
