@@ -185,19 +185,25 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Chapter 1 to its adventure after stage 2 (chapter.json adventureStage 2), as Battle.WinChapterOne plays it; then `show`.</summary>
+        static List<string> ToTheAdventureOfChapterOne()
+        {
+            List<string> commands = new List<string>(Battle.Start("ChapterCellNode/goBtn"));
+            commands.AddRange(Battle.Punch("left", 30));
+            commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 1" });
+            commands.AddRange(Battle.Punch("left", 45));
+            commands.AddRange(Battle.Punch("right", 30));
+            commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 2", "tap adBtn", "wait 2", "show" });
+            return commands;
+        }
+
         [Fact]
         public void TheMidChapterAdventure_ItsRewardDoubledByTheAd_IsKept()
         {
             using (PlayerSession session = new PlayerSession())
             {
-                // chapter 1 to its adventure after stage 2 (chapter.json adventureStage 2), as Battle.WinChapterOne plays it
-                List<string> commands = new List<string>(Battle.Start("ChapterCellNode/goBtn"));
-                commands.AddRange(Battle.Punch("left", 30));
-                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 1" });
-                commands.AddRange(Battle.Punch("left", 45));
-                commands.AddRange(Battle.Punch("right", 30));
-                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 2", "tap adBtn", "wait 2", "show",
-                    "tap btn1", "wait 1", "show", "tap btn5", "wait 1", "show", "tap pauseBtn", "wait 1", "tap exitBtn", "wait 1", "tap confirmButton", "wait 2", "show", "tap userNode/infoBtn", "wait 1", "show" });
+                List<string> commands = ToTheAdventureOfChapterOne();
+                commands.AddRange(new[] { "tap btn1", "wait 1", "show", "tap btn5", "wait 1", "show", "tap pauseBtn", "wait 1", "tap exitBtn", "wait 1", "tap confirmButton", "wait 2", "show", "tap userNode/infoBtn", "wait 1", "show" });
                 session.Run(commands.ToArray());
                 Assert.DoesNotContain("[exception]", session.errors);
                 List<string> shows = ShownText.Printouts(session.output);
@@ -234,12 +240,7 @@ namespace Game.Tests
             using (PlayerSession session = new PlayerSession())
             {
                 // chapter 1 to its adventure (pool 1: the old man or the dice), twice, the game started anew in between
-                List<string> commands = new List<string>(Battle.Start("ChapterCellNode/goBtn"));
-                commands.AddRange(Battle.Punch("left", 30));
-                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 1" });
-                commands.AddRange(Battle.Punch("left", 45));
-                commands.AddRange(Battle.Punch("right", 30));
-                commands.AddRange(new[] { "wait 2", "tap SelectBookCellNode", "wait 2", "tap getBtn", "wait 2", "tap adBtn", "wait 2", "show" });
+                List<string> commands = ToTheAdventureOfChapterOne();
                 session.Run(commands.ToArray());
                 string first = ShownText.Text(ShownText.Window(session.output, "StageAdventureWindow"), "descLabel");
                 session.Run(commands.ToArray());

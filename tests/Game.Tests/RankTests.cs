@@ -21,6 +21,16 @@ namespace Game.Tests
                 client.PostAsync(server.url + "/api/leaderboard/report", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
         }
 
+        /// <summary>A started game whose player's 12 stages are on last week's board: rules.json gives 50 iron and a silver key for 10-19.</summary>
+        static void LastWeeksResult(GameServer server, PlayerSession session)
+        {
+            session.Run("wait 2");
+            string userId = (string)SaveFile.Read(session, "userBase")["userId"];
+            server.clock = () => DateTimeOffset.UtcNow.AddDays(-7);
+            Report(server, userId, "练武奇才", 12, 300);
+            server.clock = () => DateTimeOffset.UtcNow;
+        }
+
         [Fact]
         public void TheBoardListsOtherPlayersAndThePlayersPlace()
         {
@@ -83,12 +93,7 @@ namespace Game.Tests
             {
                 using (PlayerSession session = new PlayerSession { server = server.url })
                 {
-                    session.Run("wait 2");
-                    // last week's board holds the player's 12 stages: rules.json gives 50 iron and a silver key for 10-19
-                    string userId = (string)SaveFile.Read(session, "userBase")["userId"];
-                    server.clock = () => DateTimeOffset.UtcNow.AddDays(-7);
-                    Report(server, userId, "练武奇才", 12, 300);
-                    server.clock = () => DateTimeOffset.UtcNow;
+                    LastWeeksResult(server, session);
 
                     session.Run("wait 3", "show", "tap mainNode/btn", "wait 1");
                     Assert.DoesNotContain("[exception]", session.errors);
@@ -118,11 +123,7 @@ namespace Game.Tests
             {
                 using (PlayerSession session = new PlayerSession { server = server.url })
                 {
-                    session.Run("wait 2");
-                    string userId = (string)SaveFile.Read(session, "userBase")["userId"];
-                    server.clock = () => DateTimeOffset.UtcNow.AddDays(-7);
-                    Report(server, userId, "练武奇才", 12, 300);
-                    server.clock = () => DateTimeOffset.UtcNow;
+                    LastWeeksResult(server, session);
                     session.Run("wait 3");
                     // claimed (the test tools' 排行榜 opens the reward window) while the server is unreachable
                     session.server = "http://127.0.0.1:9";
