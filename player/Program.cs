@@ -42,8 +42,8 @@ static class Program
         // to it, and the save folder keeps how far ahead it is, so that a save never sees time go back after a restart.
         string clockFile = Path.Combine(Application.persistentDataPath, "clock-ahead");
         double ahead = File.Exists(clockFile) ? double.Parse(File.ReadAllText(clockFile), CultureInfo.InvariantCulture) : 0;
-        DateTimeOffset started = DateTimeOffset.UtcNow;
-        Func<DateTimeOffset> world = () => started.AddSeconds(ahead + Time.realtimeSinceStartup);
+        double waited = 0;
+        Func<DateTimeOffset> world = () => DateTimeOffset.UtcNow.AddSeconds(ahead + waited);
         GameServer server = null;
         if (Environment.GetEnvironmentVariable("GAME_SERVER") == null)
         {
@@ -65,7 +65,7 @@ static class Program
             {
                 case "wait":
                     float seconds = words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f;
-                    for (int i = 0; i < Math.Round(seconds / FrameTime) && !quit; i++) EngineLoop.RunFrame(FrameTime);
+                    for (int i = 0; i < Math.Round(seconds / FrameTime) && !quit; i++) { EngineLoop.RunFrame(FrameTime); waited += FrameTime; }
                     break;
                 case "show":
                     StringBuilder sb = new StringBuilder();

@@ -26,6 +26,9 @@ namespace Game.Tests
                     Assert.Contains("ChapterNode (ChapterNode)", shows[7]);
                     Assert.DoesNotContain("TravelNode (TravelNode)", shows[7]);
                 }
+                // the world's clock is ahead of the machine's by the 2 x 10 s waited, however long the runs took
+                double ahead = double.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(session.saveFolder, "clock-ahead")), System.Globalization.CultureInfo.InvariantCulture);
+                Assert.InRange(ahead, 19.99, 20.01);
             }
         }
 
