@@ -343,7 +343,7 @@ public class StageAdventureWindow : BattleWindow<AdventureUI.StageAdventureMainN
         var adapterNode = mainNode.adapterNode;
         var mainStageAdventure = adapterNode.mainNode;
         if (mainStageAdventure.status.selectedPage == "normal") {
-            _autoSelectBookIndex = Mathf.Min(index + 1, 2);
+            _autoSelectBookIndex = Mathf.Min(index + 1, Mathf.Min(2, _dialogueList.Count));
         } else if (mainStageAdventure.status.selectedPage == "reward") {
             _autoSelectBookIndex = 4;
         } else if (mainStageAdventure.status.selectedPage == "noReward") {
