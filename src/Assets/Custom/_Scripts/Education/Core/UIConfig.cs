@@ -551,7 +551,7 @@ public class CliffAdventureWindow : PopupWindow<TaskAdventureUI.TaskAdventureMai
                         educationData.endTask(_categoryData, _taskGroupData);
                         if (_categoryData.beginTaskGroupData != null)
                         {
-                            educationData.beginTask(_categoryData, _taskGroupData);
+                            educationData.beginTask(_categoryData, _categoryData.beginTaskGroupData);
                         }
                     }
                     GetRewardWindow rewardWindow = new GetRewardWindow(list, null, checkTaskGroupOver);
