@@ -101,8 +101,13 @@ public class
         {
             foreach (var value1 in data)
             {
+                ChestConfig cc;
+                if (!ccs.TryGetValue(ObjectConvert.toInt(value1.Key, 0), out cc))
+                {
+                    continue;
+                }
                 ChestData cd = new ChestData();
-                cd.reloadByData(ObjectConvert.toDictionary(value1.Value), ccs[ObjectConvert.toInt(value1.Key, 0)]);
+                cd.reloadByData(ObjectConvert.toDictionary(value1.Value), cc);
                 cds[cd.id] = cd;
             }
         }
