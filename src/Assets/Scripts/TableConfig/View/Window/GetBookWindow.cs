@@ -210,6 +210,9 @@ public class GetBookWindow : PopupWindow<BookUI.GetBookMainNode>
 	}
 
 	void changeAutoSelectEvent() {
+		if (this.status == GetBookStatus.Anime || this.status == GetBookStatus.Over) {
+			return;
+		}
 		this.touchable = !this.educationNode.autoSelecting;
 		if (this.educationNode.autoSelecting) {
 			this.status = GetBookStatus.AutoGetBook;
