@@ -139,8 +139,10 @@ public class HeroBombBullet : HeroBullet
     void playWarning()
     {
         effectNode.type.selectedPage = "blue";
-        effectNode.showAni.Play(() => {
-            effectNode.warningAni.Play();
+        var node = effectNode;
+        node.showAni.Play(() => {
+            if (effectNode == node)
+                node.warningAni.Play();
         });
     }
     public void deleteWarning()
