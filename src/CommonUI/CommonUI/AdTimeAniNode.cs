@@ -42,7 +42,7 @@ namespace CommonUI
             sequence.OnComplete(() =>
             {
                 callback();
-                FairyGUIAction.removeCallBack(this);
+                FairyGUIAction.removeCallBack(adTimeAniNode)();
             });
         }
         public static AdTimeAniNode CreateInstance()
