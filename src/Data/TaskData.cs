@@ -218,6 +218,7 @@ public class TaskConfigRoot : NSConfigObject
         cost = DictionaryConvert.objectDictValueByList<TaskRewardConfig>(parameters, "cost");
         taskType = new Dictionary<string, TaskTypeConfig>();
         var ps = DictionaryConvert.listValue<string, object>(parameters, "taskType", null);
+        if (ps != null)
         foreach (var p in ps)
         {
             var para = ObjectConvert.toDictionary(p);
