@@ -198,7 +198,7 @@ public class UnlockSystemDataHandler : DataHandler<UnlockSystemDataHandler>
             var system = systemConfig.Key;
             if (systemConfig.Type != UnlockSystemType.Parent &&
                 !systemConfig.HideUnlockUI &&
-                !systemConfig.UnlockConditionConfig.hasType(UnlockConditionType.Level) &&
+                systemConfig.UnlockConditionConfig.hasType(UnlockConditionType.Level) &&
                 systemConfig.UnlockConditionConfig.Level == userLevel)
             {
                 unlockSystems.Add(system);
