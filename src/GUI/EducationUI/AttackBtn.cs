@@ -121,6 +121,7 @@ namespace EducationUI
             }
 
             this.cancelCharge();
+            if (!this.educationData.canAttack) return;
             this.triggerAttack();
         }
 
