@@ -56,6 +56,10 @@ namespace EducationUI
 
         public void Reload(HeroData heroData)
         {
+            if (this.heroData != null)
+            {
+                this.heroData.changeComboEvent -= ReloadCombo;
+            }
             this.heroData = heroData;
             this.heroData.changeComboEvent -= ReloadCombo;
             this.heroData.changeComboEvent += ReloadCombo;
