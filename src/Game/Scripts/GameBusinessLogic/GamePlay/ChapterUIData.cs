@@ -534,7 +534,11 @@ public class ChapterUIData
     private BookConfig getRandomBookByQuality(int bookQuality)
     {
         _randomBookPool.Clear();
-        foreach (var bookConfig in _bookQualityConfigs[bookQuality])
+        if (!_bookQualityConfigs.TryGetValue(bookQuality, out var booksInQuality))
+        {
+            return null;
+        }
+        foreach (var bookConfig in booksInQuality)
         {
             if (_bookConfigs[bookConfig.id].Count > 0)
             {
@@ -629,7 +633,11 @@ public class ChapterUIData
     /// </summary>
     private void removeBookByQuality(int bookQuality)
     {
-        foreach (var bookConfig in _bookQualityConfigs[bookQuality])
+        if (!_bookQualityConfigs.TryGetValue(bookQuality, out var booksInQuality))
+        {
+            return;
+        }
+        foreach (var bookConfig in booksInQuality)
         {
             _bookConfigs[bookConfig.id].Clear();
         }
@@ -918,6 +926,8 @@ public class ChapterUIData
             quality = Mathf.Max(quality, bookConfig.quality);
         }
 
+        _randomBookPool.Clear();
+        _exceptBookPool.Clear();
         reloadRandomBookConfigsByQuality(new List<BookConfig>(), 3, quality);
         return selectBookPool;
     }
