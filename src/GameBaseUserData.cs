@@ -40,7 +40,7 @@ public class GameBaseUserData : PlayerBaseData, IReloadData
 		_data.addEntriesFromDictionary(data);
 		
 		userId = _data.stringValue("userId");
-		userName = _data.stringValue("name");
+		userName = _data.stringValue("userName");
 		
 		env = _data.stringValue("env", CommonConfig.env.ToString());
 		
