@@ -228,8 +228,9 @@ namespace GameEducationUI
 			{
 				foreach (var reward in dropRewardConfig.rewards)
 				{reward.Count *= dropRewardConfig.adsRate;}
-				var window = new GetRewardWindow(dropRewardConfig.rewards, null, checkTriggerTask);
+				var window = new GetRewardWindow(dropRewardConfig.rewards, null, checkDropReward);
 				PopupManager.Instance.ShowWindow(window);
+				this.dropRewardConfig = dropConfig;
 			}
 			else
 			{
