@@ -231,8 +231,13 @@ public class TravelDataRoot : UnitSimpleData<TravelConfigRoot>
         {
             foreach (var item in items)
             {
+                TravelConfig tc = null;
+                if (!ccs.TryGetValue(ObjectConvert.toInt(item.Key), out tc))
+                {
+                    continue;
+                }
                 var cd = new TravelData();
-                cd.reloadByData(ObjectConvert.toDictionary(item.Value), ccs[ObjectConvert.toInt(item.Key)]);
+                cd.reloadByData(ObjectConvert.toDictionary(item.Value), tc);
                 cds[cd.id] = cd;
             }
         }
