@@ -77,6 +77,7 @@ namespace UnityEngine
         public static string identifier { get; set; } = "com.standin.game";
         public static int targetFrameRate { get; set; } = -1;
         public static string dataPath => AppContext.BaseDirectory;
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
         /// <summary>The save folder; the player program sets it to a folder it makes.</summary>
         public static string persistentDataPath

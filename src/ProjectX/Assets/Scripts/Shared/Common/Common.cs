@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.IO;
+using UnityEngine.Networking;
 using FairyGUI;
 using System.Collections.Generic;
 using GameLib;
@@ -383,14 +384,21 @@ public sealed class Common
 #if UNITY_ANDROID && !UNITY_EDITOR
                 filePath = "jar:file://" + Application.dataPath + "!/assets/" + relativeURL;
 #else
-        filePath = "jar:file://" + Application.dataPath + "/!assets/" + relativeURL;
+        filePath = Application.streamingAssetsPath + "/" + relativeURL;
 #endif
 
         if (filePath != null)
         {
             if (filePath.Contains("://"))
             {
-                source = File.ReadAllText(filePath);
+                using (UnityWebRequest request = UnityWebRequest.Get(filePath))
+                {
+                    request.SendWebRequest();
+                    while (!request.isDone)
+                    {
+                    }
+                    source = request.downloadHandler.text;
+                }
             }
             else
             {
