@@ -48,7 +48,7 @@ sealed class ResourceDataHandler : DataHandler<ResourceDataHandler>
             _resourceDatas.Add(ObjectConvert.toInt(kvp.Key), resourceData);
 
             object userResource = null;
-            if (userResources.TryGetValue(kvp.Key, out userResource))
+            if (userResources != null && userResources.TryGetValue(kvp.Key, out userResource))
                 resourceData.ReloadData(ObjectConvert.toDictionary(userResource));
             else
             {
