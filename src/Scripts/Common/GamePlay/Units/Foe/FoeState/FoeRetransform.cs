@@ -46,7 +46,7 @@ public class FoeRetransform : FoeState
 	{
 		base.WillExit(nextState, disposed);
 
-		if (isStateOver) {
+		if (_currentDelay >= _delay) {
 			enemyData.decreaseStage();
 		}
 	}
