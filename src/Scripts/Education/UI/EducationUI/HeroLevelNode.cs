@@ -32,6 +32,10 @@ namespace EducationUI
 
 		private void OnDestroy()
 		{
+			if (heroData == null)
+			{
+				return;
+			}
 			heroData.changeLevelEvent -= ReloadLevel;
 			if (heroData.educationData != null)
 			{
@@ -42,6 +46,7 @@ namespace EducationUI
 
 		public void Reload(HeroData heroData)
 		{
+			OnDestroy();
 			this.heroData = heroData;
 			this.heroData.changeLevelEvent -= ReloadLevel;
 			this.heroData.changeLevelEvent += ReloadLevel;
