@@ -29,13 +29,17 @@ namespace EducationUI
 
 		private void OnDestroy()
 		{
-			heroData.changeHealthEvent -= ReloadHealth;
-			heroData.changeEnergyEvent -= ReloadEnergy;
+			if (heroData != null)
+			{
+				heroData.changeHealthEvent -= ReloadHealth;
+				heroData.changeEnergyEvent -= ReloadEnergy;
+			}
 			heroData = null;
 		}
 
 		public void Reload(HeroData heroData)
 		{
+			OnDestroy();
 			this.heroData = heroData;
 			this.heroData.changeHealthEvent -= ReloadHealth;
 			this.heroData.changeEnergyEvent -= ReloadEnergy;
