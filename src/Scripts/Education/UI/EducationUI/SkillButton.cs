@@ -30,16 +30,20 @@ namespace EducationUI
 
         private void OnDestroy()
         {
-            heroData.skillStatusChangedEvent -= ReloadSkillCount;
+            if (heroData != null)
+                heroData.skillStatusChangedEvent -= ReloadSkillCount;
             heroData = null;
         }
 
         public void Reload(HeroData heroData)
         {
+            if (this.heroData != null)
+                this.heroData.skillStatusChangedEvent -= ReloadSkillCount;
             this.heroData = heroData;
             this.heroData.skillStatusChangedEvent += ReloadSkillCount;
 
             this.progressNode.value = 0;
+            visible = false;
             ReloadSkillCount(this.heroData.skill, this.heroData.skillCount);
         }
 
