@@ -25,7 +25,7 @@ public class Guide10GuideStep5 : NPCGuideStep
         EducationNode eduNode = EducationNode.Instance;
         TablentCellNode talentNode = popup.GetTalentNode()?.getCanUnlockTalentCellNode();
         TablentUpgradeBtn button = talentNode?.upgradeNode.upgradeBtn;
-        if(talentNode.status.selectedPage != "unlock")
+        if(talentNode == null || talentNode.status.selectedPage != "unlock")
         {
             StepComplete();
             return;
