@@ -42,6 +42,11 @@ public class Guide12GuideStep2 : NPCGuideStep
             return;
         }
         ChapterOtherCellNode cellNode= popup.GetChapterNode()?.list.GetChildAt(0) as ChapterOtherCellNode;
+        if (cellNode == null)
+        {
+            StepEnd();
+            return;
+        }
         _mainList = popup.mainNode.adapterNode.mainNode.pageList;
         ForbiddenTouchEffect(_mainList);
         EducationNode eduNode = EducationNode.Instance;
