@@ -109,7 +109,6 @@ public class DashFoeAttack : FoeAttack {
             x = Mathf.Max(x, this._targetX);
         }
         this.enemy.node.x = x;
-        this.enemy.node.x = this.enemy.getTargetX(this.attackTarget);
     }
 
     protected override void runAtkAction()
