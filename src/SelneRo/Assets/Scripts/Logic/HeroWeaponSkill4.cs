@@ -30,6 +30,8 @@ public class HeroWeaponSkill4 : HeroWeaponSkill
 
 		hero.heroNode.onPositionChanged.Remove(onPositionChanged);
 
+		sa.graph.removeFromParent(true);
+
 		resetAttack();
 		base.stop();
 	}
