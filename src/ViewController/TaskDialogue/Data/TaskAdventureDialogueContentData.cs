@@ -51,7 +51,7 @@ using System.Text;
 			if (uiData.taskData.config.category == "gambling")
 			{
 			ObjectKeyCount _reward1 = uiData.getRewardObjectKeyCount1(config);
-			        string.Format(string.Format("事件奖励: 猜对{0}{1},猜错{2}", ObjectConvert.toMPString(_reward.Count),
+			        stringBuilder.Append(string.Format("事件奖励: 猜对{0}{1},猜错{2}", ObjectConvert.toMPString(_reward.Count),
                     Common.LocalizedStringForKey(_reward.ObjectConfig.Title),
                     ObjectConvert.toMPString(_reward1.Count)));
                 reloadDesc(stringBuilder, _cost);
