@@ -48,7 +48,9 @@ public class TaskAdventureUIData {
 
 		this.taskData = taskData;
 		totalCount = 0;
+	}
 
+	private void loadGamblingConfig() {
 		if (this.taskData.config.category == "gambling") {
 			var dialogueConfig = adventureListConfig.List[0].Dialogues[0];
 			rewardConfig = this.educationData.taskDataRoot.taskReward(dialogueConfig.RewardId);
@@ -59,6 +61,7 @@ public class TaskAdventureUIData {
 	public void reloadAdventureList(TaskAdventureListConfig adventureListConfig) {
 		this.adventureListConfig = adventureListConfig;
 		adventureIndex = Mathf.RoundToInt((float)taskData.currentCount);
+		loadGamblingConfig();
 	}
 
 	public void reloadExitAdventureList(TaskAdventureListConfig adventureListConfig) {
