@@ -829,6 +829,8 @@ public class HeroData : HealthData
     public override void clearEvents()
     {
         this.changeEnergyEvent = null;
+        this.changeLevelEvent = null;
+        this.weaponDefenseChangedEvent = null;
         this.changeComboEvent = null;
         this.killEnemyEvent = null;
         this.skillStatusChangedEvent = null;
