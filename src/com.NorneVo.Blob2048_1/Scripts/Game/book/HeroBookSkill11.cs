@@ -215,7 +215,8 @@ public class HeroBookSkill11 : HeroBookSkill
         if (shieldNode == null)
             return;
         shieldNode.healthLabel.text = ObjectConvert.toMPLString(shield.Ceil());
-        shieldNode.value = (shield / bookData.realValue) * 100f;
+        var maxShield = bookData.realValue < 10 ? bookData.realValue * hero.heroData.baseHealth : bookData.realValue;
+        shieldNode.value = (shield / maxShield) * 100f;
         if (shield.isZero())
         {
             deleteShieldNode();
