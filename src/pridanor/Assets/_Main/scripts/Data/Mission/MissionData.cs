@@ -71,7 +71,9 @@ public class MissionDataRoot : UnitSimpleData<MissionConfigRoot> {
             foreach (KeyValuePair<string, object> item in dict) {
                 MissionData cd = new MissionData();
                 Dictionary<string, object> data = ObjectConvert.toDictionary(item.Value);
-                cd.reloadByData(data, ccs[ObjectConvert.toInt(item.Key, 0)]);
+                MissionConfig mc;
+                if (!ccs.TryGetValue(ObjectConvert.toInt(item.Key, 0), out mc)) continue;
+                cd.reloadByData(data, mc);
                 cds[cd.id] = cd;
             }
         }
