@@ -130,7 +130,6 @@ public class DashEnemyAttack : EnemyAttack
             x     = Mathf.Max(x, _targetX);
         }
         enemy.node.x = x;
-        enemy.node.x    = enemy.getTargetX(target);
     }
 
     protected override void runAtkAction()
