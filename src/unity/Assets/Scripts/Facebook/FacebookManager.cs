@@ -780,6 +780,10 @@ public class FacebookManager : DataHandler<FacebookManager>
             }
             this._requestingData = null;
         }
+        else
+        {
+            this._requestingData = null;
+        }
     }
 
     #region Sync facebook request
