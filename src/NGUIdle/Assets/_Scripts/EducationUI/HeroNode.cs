@@ -1351,8 +1351,10 @@ public class TalentDataRoot : UnitSimpleData<TalentConfigRoot>
     {
       foreach (var kvp in bookDict)
       {
+        TalentConfig tc;
+        if (!ccs.TryGetValue(ObjectConvert.toInt(kvp.Key), out tc)) continue;
         TalentData data = new TalentData();
-        data.reloadByData(ObjectConvert.toDictionary(kvp.Value), ccs[ObjectConvert.toInt(kvp.Key)]);
+        data.reloadByData(ObjectConvert.toDictionary(kvp.Value), tc);
         cds[data.id] = data;
       }
     }
