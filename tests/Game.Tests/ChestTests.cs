@@ -94,7 +94,8 @@ namespace Game.Tests
                 List<string> shows = ShownText.Printouts(s.output);
                 Assert.Equal("免费(1/1)", ShownText.Texts(ShownText.Window(shows[0], "ChestWindow"), "freeCountlLabel")[0]);
                 Assert.Matches("^X[0-9]+$", ShownText.TextUnder(ShownText.Window(shows[1], "ChestOpenRewardWindow"), "rewardNode", "countLabel"));
-                Assert.Matches("^[0-9]+时[0-9]+分后免费$", ShownText.TextUnder(ShownText.Window(shows[2], "ChestWindow"), "ChestCellNode", "tipsLabel"));
+                // the timer shows hours and minutes, the minutes left out when there are none (at a full hour)
+                Assert.Matches("^[0-9]+时([0-9]+分)?后免费$", ShownText.TextUnder(ShownText.Window(shows[2], "ChestWindow"), "ChestCellNode", "tipsLabel"));
 
                 s.Run(ChestTab("tap ChestExchangeNode/infoBtn", "wait 1", "show"));
                 Assert.Equal("key", s.Page("openBtn", "status"));
