@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The choices inside a battle (issue 11): the book picks between stages (BookWindow, GetBookWindow), the buff
+    /// The choices inside a battle: the book picks between stages (BookWindow, GetBookWindow), the buff
     /// picks (WeaponWindow, GetBuffWindow), the ad buffs once both chapters are passed (AdGameBuffWindow) and the stage
     /// adventures (StageAdventureWindow). Each window pauses the battle; closing it lets the battle go on.
     /// </summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Energy by watching an ad (issue 21): the main screen's energy node, AdEnergyWindow, and regeneration.</summary>
+    /// <summary>Energy by watching an ad: the main screen's energy node, AdEnergyWindow, and regeneration.</summary>
     public class EnergyTests
     {
         [Fact]

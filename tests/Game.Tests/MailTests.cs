@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Mail from the server (issue 19): fetched when the main screen starts, its attachments claimed once.</summary>
+    /// <summary>Mail from the server: fetched when the main screen starts, its attachments claimed once.</summary>
     public class MailTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Offline earnings (issue 21): the main screen's offline button, OfflineRewardWindow, claimOfflineReward.</summary>
+    /// <summary>Offline earnings: the main screen's offline button, OfflineRewardWindow, claimOfflineReward.</summary>
     public class OfflineTests
     {
         /// <summary>Sets the save's last offline reward time back by the given seconds (the player was away that long).</summary>

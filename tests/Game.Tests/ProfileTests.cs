@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Settings and profile (issue 22): the main screen's user node opens SettingWindow (name, avatar, music / sound /
+    /// Settings and profile: the main screen's user node opens SettingWindow (name, avatar, music / sound /
     /// vibration switches), its info button GoodEvilInfoWindow; RateWindow comes through PopupManager's RateShow option.
     /// </summary>
     public class ProfileTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rank board (issue 19): the main screen's rank button opens RankWindow (the board, the player's own row, the
+    /// The rank board: the main screen's rank button opens RankWindow (the board, the player's own row, the
     /// countdown) and RankRewardInfoWindow (the rules); the season reward comes through RankGetRewardWindow.
     /// </summary>
     public class RankTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// In-app purchases (issue 20). No screen of the game opens the shop (ShopProductWindow has no opener), so these
+    /// In-app purchases. No screen of the game opens the shop (ShopProductWindow has no opener), so these
     /// run the game's IAPManager in this process against the store stand-in, as the boot initialises it with the
     /// shop's products (shop.json: products 1 and 2 are com.game.gem1 and com.game.gem2, consumables).
     /// </summary>
