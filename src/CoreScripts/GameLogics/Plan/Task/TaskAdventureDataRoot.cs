@@ -56,7 +56,7 @@ public class TaskAdventureDataRoot: UnitSimpleData<TaskAdventureConfigRoot>
                 {
                     var cd = new TaskAdventurePoolData();
                     cd.reloadByData(ObjectConvert.toDictionary(kvp.Value), ccs[k]);
-                    cds[cd.id] = cd;
+                    cds[k] = cd;
                 }
             }
         }
@@ -68,7 +68,7 @@ public class TaskAdventureDataRoot: UnitSimpleData<TaskAdventureConfigRoot>
             {
                 cd = new TaskAdventurePoolData();
                 cd.reloadByConfig(kvp.Value);
-                cds[cd.id] = cd;
+                cds[kvp.Key] = cd;
             }
         }
 
