@@ -68,7 +68,7 @@ public class UnitEffectSkill : UnitBaseSkill
 
             healthUnit.hiddenChangedEvent += onChangedHiddenEvent;
             onChangedHiddenEvent(healthUnit.isHidden);
-            effectNode.visible = !TestUI.TestNode.HideEffectInBattle;
+            effectNode.visible &= !TestUI.TestNode.HideEffectInBattle;
         }
     }
 
