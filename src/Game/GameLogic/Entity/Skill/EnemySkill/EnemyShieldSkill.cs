@@ -46,7 +46,7 @@ public class EnemyShieldSkill : EnemyBaseSkill
     private void deleteShieldNode()
     {
         if (shieldNode == null) return;
-        mainNode.pushEnemyHealthNode(shieldNode);
+        mainNode.pushShieldCountNode(shieldNode);
         enemy.removeHeadNode(shieldNode, EnemyHeadNodeLayer.SpecNode1);
         shieldNode = null;
     }
